@@ -1,0 +1,7 @@
+/// <summary>
+/// Holds no data.
+/// </summary>
+public class LocationRedirectData
+{
+	public LocationRedirectData(){}
+}

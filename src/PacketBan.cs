@@ -1,0 +1,8 @@
+/// <summary>
+/// One ban option, listed by id and name.
+/// </summary>
+public class PacketBan
+{
+	public int id;
+	public string name;
+}

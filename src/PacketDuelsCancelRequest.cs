@@ -1,0 +1,8 @@
+/// <summary>
+/// Request to cancel the duel search.
+/// </summary>
+public class PacketDuelsCancelRequest : Packet {
+	
+	public override void doJob (PacketContext context) {
+	}
+}
