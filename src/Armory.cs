@@ -1,4 +1,3 @@
-using EvroNix;
 
 using UnityEngine;
 

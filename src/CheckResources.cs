@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using pelleria;
-using DownloadObserver;
 
 // class: CheckResources
 public class CheckResources : EpicMightMonoBehaviour {

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using pelleria;
-using DownloadObserver;
 using System.Linq;
 
 // class: CheckResourcesLocal

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using pelleria;
 
 public class Exit : EpicMightMonoBehaviour {
 	private Texture2D texture;

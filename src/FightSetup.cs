@@ -33,7 +33,7 @@ public class FightSetup : EpicMightMonoBehaviour
 		while(!asyn.IsDone)
 			yield return null;
 		// A null key means nothing was cached, and AppearencePrefab then returns null.
-		appearenceKey = asyn.toCache();
+		appearenceKey = asyn.toCache(-1);
 		if(appearenceKey != null)
 			addKey(appearenceKey);
 

@@ -1358,7 +1358,7 @@ public class NetworkManagerAsync : MonoBehaviour
 
 	public void sendFightDetailsRequest(long fightId, bool duel)
 	{
-		PacketFightDetailingRequest.Type type = duel ? PacketFightDetailingRequest.Type.DUEL : PacketFightDetailingRequest.Type.HUNT;
+		PacketFightDetailingRequest.Type type = duel ? PacketFightDetailingRequest.Type.DUELS : PacketFightDetailingRequest.Type.MOB;
 		sendFightDetailsRequest(fightId, type);
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using System.Xml.Serialization;
 
 public class PacketFightFinish : Packet

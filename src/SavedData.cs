@@ -26,7 +26,7 @@ public abstract class SavedData
     protected const char SEP = (char)1;
     protected const char ARRAY_SEP = (char)2;
 
-    public abstract void setFromString(string str);
+    public virtual void setFromString(string str) {} // only records read back from a file set it
 
     protected SavedData()
     {

@@ -787,7 +787,7 @@ public class ScreenClan : ScreenParent
             GameObject gameObject2 = NGUITools.AddChild(gameObject1);
             gameObject2.name = "item";
             UILabel uILabel = ScreenUtils.addLabel(gameObject2, "item", this.locationStyle, location.Name, UIWidget.Pivot.Center, 0);
-            if (land.state == PacketLandOwn.State.NEXT_FIGHT)
+            if (land.state == PacketLandOwn.State.NONE)
             {
                 GameObject gameObject3 = NGUITools.AddChild(gameObject1);
                 uILabel = ScreenUtils.addLabel(gameObject3, "item", this.style, Localization.Get("next_fight"), UIWidget.Pivot.Left, 0);

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+// Stands in for NGUI UIButtonScale: the scales its target takes on hover and press (no animation is run).
+public class UIButtonScale : MonoBehaviour
+{
+    public Transform tweenTarget;
+    public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f);
+    public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
+}

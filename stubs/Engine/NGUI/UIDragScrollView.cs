@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// Stands in for NGUI UIDragScrollView: names the scroll view that drags on this object move.
+public class UIDragScrollView : MonoBehaviour
+{
+    public UIScrollView scrollView;
+}

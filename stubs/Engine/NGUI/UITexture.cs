@@ -1,0 +1,14 @@
+using UnityEngine;
+
+// Stands in for NGUI UITexture: a widget showing a texture (nothing is drawn).
+public class UITexture : UIWidget
+{
+    public Texture mainTexture;
+
+    public override void MakePixelPerfect()
+    {
+        if (mainTexture == null) return;
+        width = mainTexture.width;
+        height = mainTexture.height;
+    }
+}
