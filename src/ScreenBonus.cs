@@ -29,7 +29,7 @@ public class ScreenBonus : ScreenParent
         UISprite bg = ScreenUtils.addSlicedSprite(panelScreen.gameObject, "a1_bg", "a1_bg", 2, 2, UIWidget.Pivot.Center, 1);
         AnchorsUtils.unified(bg, panelScreen.transform, ScaleUtils.scaledVector(small ? new Vector4(-55, 15, 70, -15) : new Vector4(-77, 30, 100, -30)));
         NGUITools.AddWidgetCollider(bg.gameObject);
-        UILabel title = ScreenUtils.addLabel(bg.gameObject, "day", buttonStyle, FormatUtils.localizeFormat("bonus_day_format", bonus.day), UIWidget.Pivot.Top, 2);
+        UILabel title = ScreenUtils.addLabel(bg.gameObject, "day", buttonStyle, Localization.Get("day") + " " + bonus.day, UIWidget.Pivot.Top, 2);
         title.transform.localPosition = new Vector3(0, bg.height / 2 - ScreenUtils.topLeft.y);
         ScrollView view = ScreenUtils.addScrollView(panelScreen.gameObject, bg.transform, new Vector4(-2 * ScreenUtils.topLeft.y - title.height, 0), 1, bg.width, rowH, 1,
             UIGrid.Arrangement.Horizontal, UIScrollView.Movement.Vertical, "a1_scroll", "a1_scroll-handler", UIProgressBar.FillDirection.TopToBottom, UIAnchor.Side.Left);
@@ -37,7 +37,7 @@ public class ScreenBonus : ScreenParent
             int pad = ScaleUtils.scaledPosition(20);
             foreach (BonusDailyRewardItem item in bonus.items) {
                 GameObject row = ScreenUtils.addSlicedSprite(view.grid.gameObject, "bonusDay" + item.dayNumber, item.dayNumber == bonus.day ? "a1_line-selected" : "a1_line", bg.width, rowH).gameObject;
-                ScreenUtils.addLabel(row, "dayNumber", style, FormatUtils.localizeFormat("bonus_day_format", item.dayNumber), UIWidget.Pivot.Left, 2).transform.localPosition = new Vector3(-bg.width / 2 + pad, 0);
+                ScreenUtils.addLabel(row, "dayNumber", style, Localization.Get("day") + " " + item.dayNumber, UIWidget.Pivot.Left, 2).transform.localPosition = new Vector3(-bg.width / 2 + pad, 0);
                 string reward = FormatUtils.formatMoney(item.moneyReal, item.money);
                 if (item.experience > 0) reward += "  " + Localization.Get("experience") + " " + item.experience;
                 if (item.reputation > 0) reward += "  " + Localization.Get("reputation") + " " + item.reputation;

@@ -9,7 +9,9 @@ using UnityEngine;
 /// </summary>
 public class ScreenChat : ScreenParent
 {
-    // The chat of the player's own clan; the server knows which clan.
+    // The tavern's chat, opened when no chat was chosen (ScreenTavern titles 4, 5 and 7), and the chat
+    // of the player's own clan, whose clan the server knows.
+    public const int DEFAULT_CHAT_ID = 5;
     public const int CLAN_CHAT_ID = 6;
     private const int MAX_MESSAGES = 50;
 
@@ -61,6 +63,10 @@ public class ScreenChat : ScreenParent
 
     public override void show(ScreenManager _sm)
     {
+        if (chatId == 0) {
+            chatId = DEFAULT_CHAT_ID;
+            chatName = Localization.Get("tavernChat");
+        }
         screenName = Localization.Get("Chat");
         base.show(_sm);
         bool small = _sm.gSize == GSize.G480;
@@ -190,6 +196,7 @@ public class ScreenChat : ScreenParent
     {
         NetworkManagerAsync.instance.sendChatStop();
         activeChatId = 0;
+        chatId = 0;
         messages.Clear();
     }
 }

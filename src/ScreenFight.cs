@@ -35,6 +35,7 @@ public class ScreenFight : ScreenParent
     {
         base.show(_sm);
         UserState.Instance.AtFightScreens = true;
+        if (fightControl != null && fightControl.panel == null) destroyFightControl();
         if (fightControl == null) create(_sm);
         else NGUITools.SetActive(fightControl.panel.gameObject, true);
         setPanelsEnabled(true);
@@ -44,7 +45,7 @@ public class ScreenFight : ScreenParent
     public override void hide(ScreenManager sm)
     {
         base.hide(sm);
-        if (fightControl != null) NGUITools.SetActive(fightControl.panel.gameObject, false);
+        if (fightControl != null && fightControl.panel != null) NGUITools.SetActive(fightControl.panel.gameObject, false);
         setPanelsEnabled(false);
     }
 

@@ -4,16 +4,13 @@ using UnityEngine;
 /// <summary>
 /// The location the player stands in: its ways to other locations (marked when they have news, with the
 /// compass arrow where the current quest points) and the ways to hunting, fights, duels, shop, bank, chat,
-/// mail, clan, top and tavern. Back offers to leave the game.
+/// mail, clan, the player's character, top and tavern. Back offers to leave the game.
 /// </summary>
 public class ScreenLocation : ScreenParent
 {
     private static readonly ScreenLocation _instance = new ScreenLocation();
 
     public static ScreenLocation Instance { get { return _instance; } }
-
-    // The tavern's chat room (ScreenTavern: 5 is the tavern chat).
-    private const int TAVERN_CHAT_ID = 5;
 
     // Set while a location change of this screen is awaited with the screen locked.
     private bool entering;
@@ -104,11 +101,12 @@ public class ScreenLocation : ScreenParent
             if (ClanManager.Instance.Id != 0) ScreenClan.show();
             else ScreenClanNotExist.Instance.show(ScreenManager.Instance);
         });
+        addButton(p, "character", "character", butW, butH, x, y, ref n, delegate { ScreenCharacter.Instance.show(ScreenManager.Instance); });
         addButton(p, "top", "top", butW, butH, x, y, ref n, ScreenTop.show);
         addButton(p, "tavern", "tavern", butW, butH, x, y, ref n, delegate
         {
             ScreenTavern.Instance.setChatName(Localization.Get("tavernChat"));
-            ScreenTavern.show(TAVERN_CHAT_ID);
+            ScreenTavern.show(ScreenChat.DEFAULT_CHAT_ID);
         });
     }
 

@@ -22,6 +22,8 @@ public class ScreenPersonageManage : ScreenParent
     {
         screenName = Localization.Get("characters");
         base.show(_sm);
+        // Shown again after a failed login, which PacketLoginError has already unlocked.
+        loggingIn = false;
         bool small = _sm.gSize == GSize.G480;
         style = StyleFactory.valueOf(FontManager.Instance.a_AlternaRg.font, small ? 16 : 22, "FFDAB5", UILabel.Effect.Outline, Color.black, Vector2.one);
         buttonStyle = StyleFactory.valueOf(FontManager.Instance.a_AlternaRg.font, small ? 18 : 24, "F2CE3D", UILabel.Effect.Outline, Color.black, Vector2.one);

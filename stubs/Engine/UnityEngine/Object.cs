@@ -50,6 +50,7 @@ namespace UnityEngine
             return copy;
         }
 
+        public static void DestroyObject(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t)
         {
