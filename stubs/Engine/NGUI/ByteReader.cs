@@ -1,8 +1,8 @@
+// Stands in for NGUI ByteReader: reads lines, "key = value" dictionaries and CSV rows from UTF-8 bytes.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-// Stands in for NGUI ByteReader: reads lines, "key = value" dictionaries and CSV rows from UTF-8 bytes.
 public class ByteReader
 {
     readonly byte[] mBuffer;
@@ -11,11 +11,9 @@ public class ByteReader
     public ByteReader(byte[] bytes) { mBuffer = bytes ?? new byte[0]; }
     public ByteReader(TextAsset asset) : this(asset != null ? asset.bytes : null) { }
 
-    public bool canRead => mOffset < mBuffer.Length;
-
     public string ReadLine()
     {
-        if (!canRead) return null;
+        if (mOffset >= mBuffer.Length) return null;
         if (mOffset == 0 && mBuffer.Length >= 3 && mBuffer[0] == 0xEF && mBuffer[1] == 0xBB && mBuffer[2] == 0xBF) mOffset = 3;
         int start = mOffset;
         while (mOffset < mBuffer.Length && mBuffer[mOffset] != '\n') ++mOffset;

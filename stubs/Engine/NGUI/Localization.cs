@@ -1,7 +1,7 @@
+// Stands in for NGUI Localization: texts by key from the "Localization" text resource (a CSV whose first
 using System.Collections.Generic;
 using UnityEngine;
 
-// Stands in for NGUI Localization: texts by key from the "Localization" text resource (a CSV whose first
 // row is KEY and the language names), in the chosen language; a key with no text gives the key itself.
 public static class Localization
 {

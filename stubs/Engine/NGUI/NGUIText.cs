@@ -1,7 +1,7 @@
+// Stands in for NGUIText: shared text settings and a plain word wrap with fixed-width characters.
 using System.Text;
 using UnityEngine;
 
-// Stands in for NGUIText: shared text settings and a plain word wrap with fixed-width characters.
 public static class NGUIText
 {
     public enum Alignment { Automatic, Left, Center, Right, Justified }

@@ -1,6 +1,6 @@
+// Stands in for NGUITools: creates children and components, activates, destroys and finds them.
 using UnityEngine;
 
-// Stands in for NGUITools: creates children and components, activates, destroys and finds them.
 public static class NGUITools
 {
     public static GameObject AddChild(GameObject parent)
@@ -36,7 +36,7 @@ public static class NGUITools
         go.layer = parent.layer;
     }
 
-    public static int CalculateNextDepth(GameObject go)
+    static int CalculateNextDepth(GameObject go)
     {
         int depth = -1;
         foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>()) depth = Mathf.Max(depth, w.depth);

@@ -1,6 +1,6 @@
+// Stands in for NGUI UIAnchor: keeps its object at a side of a container (state only; nothing is drawn).
 using UnityEngine;
 
-// Stands in for NGUI UIAnchor: keeps its object at a side of a container (state only; nothing is drawn).
 public class UIAnchor : MonoBehaviour
 {
     public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }

@@ -1,7 +1,7 @@
+// Stands in for NGUI UIAtlas: a list of named sprites (no texture is drawn).
 using System.Collections.Generic;
 using UnityEngine;
 
-// Stands in for NGUI UIAtlas: a list of named sprites (no texture is drawn).
 public class UIAtlas : MonoBehaviour
 {
     public List<UISpriteData> spriteList = new List<UISpriteData>();

@@ -1,7 +1,7 @@
+// Stands in for NGUI UIButton: on an "OnClick" message it runs its onClick list, with UIButton.current set.
 using System.Collections.Generic;
 using UnityEngine;
 
-// Stands in for NGUI UIButton: on an "OnClick" message it runs its onClick list, with UIButton.current set.
 public class UIButton : MonoBehaviour
 {
     public static UIButton current;

@@ -1,6 +1,6 @@
+// Stands in for NGUI UIButtonScale: the scales its target takes on hover and press (no animation is run).
 using UnityEngine;
 
-// Stands in for NGUI UIButtonScale: the scales its target takes on hover and press (no animation is run).
 public class UIButtonScale : MonoBehaviour
 {
     public Transform tweenTarget;

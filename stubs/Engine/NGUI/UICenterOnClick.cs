@@ -1,6 +1,6 @@
+// Stands in for NGUI UICenterOnClick: a click centres the parent's UICenterOnChild on this object.
 using UnityEngine;
 
-// Stands in for NGUI UICenterOnClick: a click centres the parent's UICenterOnChild on this object.
 public class UICenterOnClick : MonoBehaviour
 {
     public void onClick()

@@ -1,6 +1,6 @@
+// Stands in for NGUI UIDragScrollView: names the scroll view that drags on this object move.
 using UnityEngine;
 
-// Stands in for NGUI UIDragScrollView: names the scroll view that drags on this object move.
 public class UIDragScrollView : MonoBehaviour
 {
     public UIScrollView scrollView;

@@ -1,6 +1,6 @@
+// Stands in for NGUI UIEventListener: hands the messages sent to its object on to delegates.
 using UnityEngine;
 
-// Stands in for NGUI UIEventListener: hands the messages sent to its object on to delegates.
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);

@@ -1,6 +1,6 @@
+// Stands in for NGUI UIFont: a bitmap font a label can use (nothing is drawn).
 using UnityEngine;
 
-// Stands in for NGUI UIFont: a bitmap font a label can use (nothing is drawn).
 public class UIFont : MonoBehaviour
 {
 }

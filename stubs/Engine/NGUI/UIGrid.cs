@@ -1,7 +1,7 @@
+// Stands in for NGUI UIGrid: places its children in rows or columns of fixed cells on Reposition.
 using System.Collections.Generic;
 using UnityEngine;
 
-// Stands in for NGUI UIGrid: places its children in rows or columns of fixed cells on Reposition.
 public class UIGrid : MonoBehaviour
 {
     public enum Arrangement { Horizontal, Vertical }
@@ -11,7 +11,6 @@ public class UIGrid : MonoBehaviour
     public float cellHeight = 200f;
     public int maxPerLine;
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
-    public bool hideInactive = true;
     public bool repositionNow;
 
     void Start() { Reposition(); }
@@ -23,13 +22,13 @@ public class UIGrid : MonoBehaviour
         Reposition();
     }
 
-    public List<Transform> GetChildList()
+    List<Transform> GetChildList()
     {
         List<Transform> list = new List<Transform>();
         for (int i = 0; i < transform.childCount; ++i)
         {
             Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+            if (t.gameObject.activeSelf) list.Add(t);
         }
         return list;
     }

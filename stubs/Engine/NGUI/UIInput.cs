@@ -1,8 +1,8 @@
+// Stands in for NGUI UIInput: holds the typed value (shown on its label) and runs onChange and onSubmit.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-// Stands in for NGUI UIInput: holds the typed value (shown on its label) and runs onChange and onSubmit.
 public class UIInput : MonoBehaviour
 {
     public enum InputType { Standard, AutoCorrect, Password }

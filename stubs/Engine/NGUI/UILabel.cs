@@ -1,6 +1,6 @@
+// Stands in for NGUI UILabel: a text widget; its size follows the text when the overflow says so.
 using UnityEngine;
 
-// Stands in for NGUI UILabel: a text widget; its size follows the text when the overflow says so.
 public class UILabel : UIWidget
 {
     public enum Effect { None, Shadow, Outline }
@@ -18,7 +18,6 @@ public class UILabel : UIWidget
     public int maxLineCount;
     public int spacingX;
     public int spacingY;
-    public bool supportEncoding = true;
 
     public string text { get => mText; set { mText = value ?? ""; Resize(); } }
     public int fontSize { get => mFontSize; set { mFontSize = value; Resize(); } }
@@ -46,7 +45,7 @@ public class UILabel : UIWidget
         NGUIText.fontSize = mFontSize;
         NGUIText.fontScale = 1f;
         NGUIText.spacingX = spacingX;
-        NGUIText.encoding = supportEncoding;
+        NGUIText.encoding = true;
         NGUIText.maxLines = maxLineCount;
         NGUIText.regionWidth = mOverflow == Overflow.ResizeFreely ? 1000000 : width;
         NGUIText.regionHeight = 1000000;

@@ -1,6 +1,6 @@
+// Stands in for NGUI UILocalize: shows the localized text of its key on the label of its object.
 using UnityEngine;
 
-// Stands in for NGUI UILocalize: shows the localized text of its key on the label of its object.
 public class UILocalize : MonoBehaviour
 {
     string mKey;

@@ -1,6 +1,6 @@
+// Stands in for NGUI UIPanel: holds depth, alpha and the clip region of its widgets (nothing is drawn).
 using UnityEngine;
 
-// Stands in for NGUI UIPanel: holds depth, alpha and the clip region of its widgets (nothing is drawn).
 public class UIPanel : UIRect
 {
     float mAlpha = 1f;
@@ -9,7 +9,6 @@ public class UIPanel : UIRect
     public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
     public Vector4 baseClipRegion;
     public Vector2 clipOffset;
-    public Vector2 clipSoftness;
 
     public override float alpha { get => mAlpha; set => mAlpha = Mathf.Clamp01(value); }
 

@@ -1,7 +1,7 @@
+// Stands in for NGUI UIProgressBar: a value from 0 to 1 that runs onChange when it changes.
 using System.Collections.Generic;
 using UnityEngine;
 
-// Stands in for NGUI UIProgressBar: a value from 0 to 1 that runs onChange when it changes.
 public class UIProgressBar : MonoBehaviour
 {
     public enum FillDirection { LeftToRight, RightToLeft, BottomToTop, TopToBottom }

@@ -1,6 +1,6 @@
+// Stands in for NGUI UIScrollView: holds how its panel's content scrolls; its scroll bars hold the position.
 using UnityEngine;
 
-// Stands in for NGUI UIScrollView: holds how its panel's content scrolls; its scroll bars hold the position.
 public class UIScrollView : MonoBehaviour
 {
     public enum Movement { Horizontal, Vertical, Unrestricted, Custom }

@@ -1,6 +1,6 @@
+// Stands in for NGUI UISprite: a widget showing a named sprite of an atlas (nothing is drawn).
 using UnityEngine;
 
-// Stands in for NGUI UISprite: a widget showing a named sprite of an atlas (nothing is drawn).
 public class UISprite : UIWidget
 {
     public enum Type { Simple, Sliced, Tiled, Filled, Advanced }

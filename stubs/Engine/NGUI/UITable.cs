@@ -1,7 +1,7 @@
+// Stands in for NGUI UITable: places its children in columns by the size of their widgets on Reposition.
 using System.Collections.Generic;
 using UnityEngine;
 
-// Stands in for NGUI UITable: places its children in columns by the size of their widgets on Reposition.
 public class UITable : MonoBehaviour
 {
     public enum Direction { Down, Up }
@@ -9,7 +9,6 @@ public class UITable : MonoBehaviour
     public int columns;
     public Direction direction = Direction.Down;
     public Vector2 padding = Vector2.zero;
-    public bool hideInactive = true;
     public bool repositionNow;
 
     void Start() { Reposition(); }
@@ -21,13 +20,13 @@ public class UITable : MonoBehaviour
         Reposition();
     }
 
-    public List<Transform> GetChildList()
+    List<Transform> GetChildList()
     {
         List<Transform> list = new List<Transform>();
         for (int i = 0; i < transform.childCount; ++i)
         {
             Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+            if (t.gameObject.activeSelf) list.Add(t);
         }
         return list;
     }

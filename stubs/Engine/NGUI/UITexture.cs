@@ -1,6 +1,6 @@
+// Stands in for NGUI UITexture: a widget showing a texture (nothing is drawn).
 using UnityEngine;
 
-// Stands in for NGUI UITexture: a widget showing a texture (nothing is drawn).
 public class UITexture : UIWidget
 {
     public Texture mainTexture;

@@ -1,7 +1,7 @@
+// Stands in for NGUI UIToggle: an on/off value (one on per non-zero group) that a click flips; runs onChange.
 using System.Collections.Generic;
 using UnityEngine;
 
-// Stands in for NGUI UIToggle: an on/off value (one on per non-zero group) that a click flips; runs onChange.
 public class UIToggle : MonoBehaviour
 {
     static readonly List<UIToggle> list = new List<UIToggle>();

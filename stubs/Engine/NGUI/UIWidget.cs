@@ -1,6 +1,6 @@
+// Stands in for NGUI UIWidget: a rectangle with colour, size, depth and pivot (nothing is drawn).
 using UnityEngine;
 
-// Stands in for NGUI UIWidget: a rectangle with colour, size, depth and pivot (nothing is drawn).
 public class UIWidget : UIRect
 {
     public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
@@ -36,15 +36,22 @@ public class UIWidget : UIRect
 
     public virtual void MakePixelPerfect() { }
 
+    // Sizes the widget from edges anchored to widgets or panels (the size only; nothing is placed).
     public override void UpdateAnchors()
     {
-        UIWidget l = leftAnchor.target != null ? leftAnchor.target.GetComponent<UIWidget>() : null;
-        UIWidget r = rightAnchor.target != null ? rightAnchor.target.GetComponent<UIWidget>() : null;
+        Vector2? l = TargetSize(leftAnchor), r = TargetSize(rightAnchor), b = TargetSize(bottomAnchor), t = TargetSize(topAnchor);
         if (l != null && r != null)
-            width = Mathf.RoundToInt(r.width * rightAnchor.relative + rightAnchor.absolute - (l.width * leftAnchor.relative + leftAnchor.absolute));
-        UIWidget b = bottomAnchor.target != null ? bottomAnchor.target.GetComponent<UIWidget>() : null;
-        UIWidget t = topAnchor.target != null ? topAnchor.target.GetComponent<UIWidget>() : null;
+            width = Mathf.RoundToInt(r.Value.x * rightAnchor.relative + rightAnchor.absolute - (l.Value.x * leftAnchor.relative + leftAnchor.absolute));
         if (b != null && t != null)
-            height = Mathf.RoundToInt(t.height * topAnchor.relative + topAnchor.absolute - (b.height * bottomAnchor.relative + bottomAnchor.absolute));
+            height = Mathf.RoundToInt(t.Value.y * topAnchor.relative + topAnchor.absolute - (b.Value.y * bottomAnchor.relative + bottomAnchor.absolute));
+    }
+
+    static Vector2? TargetSize(AnchorPoint p)
+    {
+        if (p.target == null) return null;
+        UIWidget w = p.target.GetComponent<UIWidget>();
+        if (w != null) return w.localSize;
+        UIPanel panel = p.target.GetComponent<UIPanel>();
+        return panel != null ? new Vector2(panel.width, panel.height) : (Vector2?)null;
     }
 }
