@@ -193,7 +193,7 @@ public class CharacterState
 
 	public List<PacketThing> getThingAllByUsesType(PacketThingType.UsesType usesType)
 	{
-		return things.FindAll(t => t.getThingType().usesType == (int)usesType);
+		return things.FindAll(t => (t.getThingType().usesType & (int)usesType) != 0);
 	}
 
 	public List<PacketThing> getThingByUsesTypeWeared(int usesType)
