@@ -82,10 +82,8 @@ public class HttpResumableFileDownload {
 			long offset = fileInfo.Exists ? fileInfo.Length : 0;
 			long remote = RemoteFileSize;
 			Interlocked.Exchange(ref localFileSize, offset);
-			if (remote >= 0 && offset == remote) {
-				return; // already complete
-			}
-			if (remote >= 0 && offset > remote) {
+			// A file as long as the remote one or longer is another version: it is fetched again.
+			if (remote >= 0 && offset >= remote) {
 				offset = 0;
 			}
 			HttpWebRequest request = createRequest();

@@ -2,6 +2,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -68,9 +70,20 @@ namespace UnityEngine
             if (c is MonoBehaviour mb) MonoBehaviour.Activate(mb);
             return c;
         }
+        static ConstructorInfo Plain(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+        // A script without a constructor taking no parameters is made without running its own (its field initializers
+        // too), only those of the first base class that has one.
+        static object Uninitialized(Type type)
+        {
+            object o = RuntimeHelpers.GetUninitializedObject(type);
+            Type b = type.BaseType;
+            while (Plain(b) == null) b = b.BaseType;
+            Plain(b).Invoke(o, null);
+            return o;
+        }
         internal Component AttachComponent(Type type)
         {
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = (Component)(Plain(type) != null ? Activator.CreateInstance(type, true) : Uninitialized(type));
             c.gameObject = this;
             components.Add(c);
             return c;
@@ -96,20 +109,26 @@ namespace UnityEngine
         }
         public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
 
-        // Find: an active object by name, or by path "a/b/c" from an active root ("/a/b" also starts at a root).
+        // Find: an active object by name, or by path "a/b/c" (an object c under b under a, anywhere; "/a/b" when a is a root).
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
-            if (name.IndexOf('/') < 0)
-                return scene.FirstOrDefault(g => !g.destroyed && g.name == name && g.activeInHierarchy);
-            string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-            foreach (GameObject root in scene.ToArray())
-            {
-                if (root.destroyed || root.transform.parent != null || root.name != parts[0] || !root.activeSelf) continue;
-                Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-            }
-            return null;
+            string[] parts = name.TrimStart('/').Split('/');
+            bool fromRoot = name[0] == '/';
+            return scene.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && At(g.transform, parts, parts.Length - 1, fromRoot));
+        }
+
+        static bool At(Transform t, string[] parts, int i, bool fromRoot)
+        {
+            if (t == null || t.gameObject.name != parts[i]) return false;
+            if (i == 0) return !fromRoot || t.parent == null;
+            return At(t.parent, parts, i - 1, fromRoot);
+        }
+
+        // Takes this tree out of the scene as a prefab asset (no callbacks).
+        internal void MakeAsset()
+        {
+            foreach (GameObject g in Subtree(true).ToArray()) { g.isAsset = true; scene.Remove(g); }
         }
 
         // Removes this object and everything under it from the scene: OnDisable, then OnDestroy, for every script.
