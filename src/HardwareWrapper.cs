@@ -1,9 +1,9 @@
+// Stand-in for the device layer (phone info, SMS, analytics) on a desktop: a plain device with no telephony.
 using System;
 using System.Globalization;
 
 using UnityEngine;
 
-// Stand-in for the device layer (phone info, SMS, analytics) on a desktop: a plain device with no telephony.
 public class HardwareWrapper {
 	private const string UNIQUE_ID_PREF = "HardwareWrapper.uniqueId";
 
