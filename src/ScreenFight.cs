@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The fight: the controls that the fight managers fill (FightControl: names, levels and health of both
 /// sides, the shield and the belt of pots), the turn timer, the super blows with the blow history, the
-/// three blows and the leave button the server allows. The controls outlive a hidden screen; they go with
+/// leave button the server allows. The controls outlive a hidden screen; they go with
 /// destroyFightControl at the end of the fight. Effect panels of FightGuiManager show only with the screen.
 /// </summary>
 public class ScreenFight : ScreenParent
@@ -112,16 +112,6 @@ public class ScreenFight : ScreenParent
             fc.toolTipHelp.transform.localPosition = new Vector3(0, bottom + butH / 2);
         }
 
-        // The three blows a swipe gives (up 1, straight 2, down 3), sent as the swipe sends them while it is the player's turn.
-        string[] blows = { "blowUp", "blowStraight", "blowDown" };
-        for (int i = 0; i < blows.Length; i++)
-        {
-            int blowId = i + 1;
-            ImageButtonControl blow = ScreenUtils.addImageSlicedButton(p, blows[i], "a1_button-scale", "a1_button-scale-selected", butW, butH, buttonStyle, blows[i]);
-            blow.transform.localPosition = new Vector3(w - butW / 2, butH * (1 - i));
-            blow.button.addClickEvent(delegate { this.blow(blowId); });
-        }
-
         // The super blows on the left, each a series of blows, with the history of the last blows.
         historyLabel = ScreenUtils.addLabel(p, "blowHistory", style, string.Empty, UIWidget.Pivot.Left);
         historyLabel.transform.localPosition = new Vector3(-w, butH * 1.5f);
@@ -142,12 +132,6 @@ public class ScreenFight : ScreenParent
         });
         fightControl = fc;
         fc.disactivate();
-    }
-
-    private void blow(int blowId)
-    {
-        PacketContext context = NetworkManagerAsync.instance.getPacketContext();
-        if (context.fightStateManager != null && context.fightStateManager.isActive) context.fightStateManager.actionBlow(blowId);
     }
 
     private void update()

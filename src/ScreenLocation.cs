@@ -101,7 +101,6 @@ public class ScreenLocation : ScreenParent
             if (ClanManager.Instance.Id != 0) ScreenClan.show();
             else ScreenClanNotExist.Instance.show(ScreenManager.Instance);
         });
-        addButton(p, "character", "character", butW, butH, x, y, ref n, delegate { ScreenCharacter.Instance.show(ScreenManager.Instance); });
         addButton(p, "top", "top", butW, butH, x, y, ref n, ScreenTop.show);
         addButton(p, "tavern", "tavern", butW, butH, x, y, ref n, delegate
         {

@@ -22,7 +22,7 @@ public class PlayerPathTests
         PlayerCommands.click("start");
         on(ScreenLocation.Instance);
         Assert.Contains(s.received(), p => p.StartsWith("START_NEW_REG {\"name\":\"Bob\""));
-        shows("Town", "level 1  100/100  0/100", "hunting", "curFights", "duels", "Bank", "chat", "mail", "Clan", "character", "top", "tavern");
+        shows("Town", "level 1  100/100  0/100", "hunting", "curFights", "duels", "Bank", "chat", "mail", "Clan", "top", "tavern");
     }
 
     [Fact]
