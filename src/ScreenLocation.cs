@@ -83,6 +83,9 @@ public class ScreenLocation : ScreenParent
             else ScreenHunterBot.Instance.show(ScreenManager.Instance);
         });
         pointAt(b, PacketCompassPointer.Type.MOB);
+        b = addButton(p, "quests", "quests", butW, butH, x, y, ref n, delegate { ScreenQuestSelect.show(locationId); });
+        int quests = UserState.Instance.getQuests(locationId).Count;
+        if (quests > 0) b.label.text += " (" + quests + ")";
         addButton(p, "fights", "curFights", butW, butH, x, y, ref n, delegate { NetworkManagerAsync.instance.sendFightListRequest(false); });
         b = addButton(p, "duels", "duels", butW, butH, x, y, ref n, delegate { NetworkManagerAsync.instance.sendFightListRequest(true); });
         pointAt(b, PacketCompassPointer.Type.DUELS);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The quests a quest giver offers; a row opens the quest on ScreenQuestInfo. Quest state changes
+/// The quests a location offers; a row opens the quest on ScreenQuestInfo. Quest state changes
 /// rebuild it through ScreenManager.refreshIfCurrent.
 /// </summary>
 public class ScreenQuestSelect : ScreenParent
@@ -11,7 +11,7 @@ public class ScreenQuestSelect : ScreenParent
 
     public static ScreenQuestSelect Instance { get { return _instance; } }
 
-    private List<Quest> quests = new List<Quest>();
+    private int questsLocationId;
     private ScrollView view;
     private Style style;
 
@@ -30,9 +30,9 @@ public class ScreenQuestSelect : ScreenParent
         create(_sm);
     }
 
-    public static void show(List<Quest> quests)
+    public static void show(int locationId)
     {
-        Instance.quests = quests;
+        Instance.questsLocationId = locationId;
         Instance.show(ScreenManager.Instance);
     }
 
@@ -57,10 +57,8 @@ public class ScreenQuestSelect : ScreenParent
         view = ScreenUtils.addScrollView(panelScreen.gameObject, bg.transform, new Vector4(0, 0), 1, bg.width, rowH, 1, UIGrid.Arrangement.Horizontal,
                                          UIScrollView.Movement.Vertical, "a1_scroll", "a1_scroll-handler", UIProgressBar.FillDirection.TopToBottom, UIAnchor.Side.Left);
         int count = 0;
-        foreach (Quest q in quests)
+        foreach (Quest q in UserState.Instance.getQuests(questsLocationId))
         {
-            // Removed, failed, old and hidden quests are not offered.
-            if (q.state == Quest.State.REMOVED || q.state == Quest.State.KILL || q.state == Quest.State.OLD || (q.packet != null && q.packet.invisible)) continue;
             Quest quest = q;
             ImageButtonControl ibc = ScreenUtils.addImageSlicedButton(view.grid.gameObject, "quest" + quest.questId, "a1_line", "a1_line-selected",
                                                                       (int)view.grid.cellWidth, (int)view.grid.cellHeight, style, quest.name, false);

@@ -171,4 +171,17 @@ public class UserState
 		quests.TryGetValue(questId, out quest);
 		return quest;
 	}
+
+	// The quests a location offers: removed, failed, old and hidden ones are not offered.
+	public List<Quest> getQuests(int locationId)
+	{
+		List<Quest> list = new List<Quest>();
+		foreach (Quest q in quests.Values)
+		{
+			if (q.locationId != locationId || q.state == Quest.State.REMOVED || q.state == Quest.State.KILL || q.state == Quest.State.OLD
+				|| (q.packet != null && q.packet.invisible)) continue;
+			list.Add(q);
+		}
+		return list;
+	}
 }

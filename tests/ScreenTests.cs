@@ -120,6 +120,11 @@ public class ScreenTests : IClassFixture<ScreenTests.AtLocation>
 
         Assert.StartsWith("QUEST_BUTTON_PRESS {\"questId\":9,\"buttonNumber\":0,\"locationId\":1,", s.request("QUEST_BUTTON_PRESS", () => click("questAccept")));
         on(ScreenLocation.Instance);
+        // The location offers it among its quests.
+        click("quests");
+        on(ScreenQuestSelect.Instance);
+        click("quest9");
+        on(ScreenQuestInfo.Instance);
     }
 
     [Fact]
