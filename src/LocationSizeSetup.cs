@@ -31,7 +31,7 @@ public class LocationSizeSetup : MonoBehaviour {
 	/// The atlas holding a sprite, found by the sprite name's prefix; null when none is set.
 	/// </summary>
 	public UIAtlas getAtlas(string spriteName) {
-		int i = spriteName.IndexOf('_');
+		int i = spriteName == null ? -1 : spriteName.IndexOf('_');
 		string prefix = i > 0 ? spriteName.Substring(0, i) : spriteName;
 		foreach (UIAtlas atlas in atlases) {
 			if (atlas != null && atlas.name == prefix) {
