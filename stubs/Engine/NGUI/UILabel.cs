@@ -11,7 +11,6 @@ public class UILabel : UIWidget
     Overflow mOverflow = Overflow.ShrinkContent;
 
     public Font trueTypeFont;
-    public UIFont bitmapFont;
     public Effect effectStyle = Effect.None;
     public Color effectColor = Color.black;
     public Vector2 effectDistance = Vector2.one;

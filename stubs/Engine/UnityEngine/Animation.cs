@@ -23,19 +23,10 @@ namespace UnityEngine
             set { mode = value; foreach (AnimationState s in States) s.wrapMode = value; }
         }
 
-        public void AddClip(AnimationClip newClip, string newName)
-        {
-            AnimationClip c = newClip.name == newName ? newClip : new AnimationClip { name = newName, length = newClip.length, wrapMode = newClip.wrapMode };
-            clips.RemoveAll(x => x.name == newName);
-            clips.Add(c);
-            if (states != null) { states.RemoveAll(s => s.name == newName); states.Add(NewState(c)); }
-        }
-
         // A clip the object does not have is made as a placeholder clip named after what was asked for (1 s long).
         public AnimationState this[string name] => State(name);
 
         public bool isPlaying { get { Update(); return States.Exists(s => s.playing); } }
-        public bool IsPlaying(string name) { Update(); return States.Exists(s => s.name == name && s.playing); }
 
         public bool Play() => clip != null && Play(clip.name);
 

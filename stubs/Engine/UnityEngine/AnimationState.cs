@@ -20,12 +20,6 @@ namespace UnityEngine
             set { baseTime = value; stamp = Time.time; }
         }
 
-        public float speed
-        {
-            get => rate;
-            set { time = time; rate = value; }
-        }
-
         internal bool loops => wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever;
 
         // When a clip that does not loop reaches its end (Time.time units).

@@ -6,25 +6,22 @@ namespace UnityEngine
     public static class Input
     {
         static readonly List<KeyCode> queued = new List<KeyCode>();
-        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKey(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => false;
         public static Vector3 mousePosition => new Vector3(0, 0, 0);
 
         internal static void Press(KeyCode key) { lock (queued) queued.Add(key); }
 
-        // A pressed key is down (and held) for one frame, then up for the next.
+        // A pressed key is down (and held) for one frame.
         internal static void BeginFrame()
         {
-            up.Clear();
-            up.UnionWith(down);
             down.Clear();
             lock (queued) { down.UnionWith(queued); queued.Clear(); }
         }
 
-        internal static void ResetState() { queued.Clear(); down.Clear(); up.Clear(); }
+        internal static void ResetState() { queued.Clear(); down.Clear(); }
     }
 }
