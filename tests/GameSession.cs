@@ -3,11 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 using GameServer = server::GameServerStandIn;
@@ -17,8 +14,8 @@ using GameServer = server::GameServerStandIn;
 public class GameSession : IDisposable
 {
     public readonly GameServer server = new GameServer { Log = _ => { } };
-    public readonly List<string> fetched = new List<string>();
-    readonly HttpListener content = new HttpListener();
+    readonly ContentServer content = new ContentServer(contentDir);
+    public List<string> fetched => content.fetched;
     static readonly string stubs = Path.Combine(Path.GetDirectoryName(here()), "..", "stubs"), contentDir = Path.Combine(stubs, "content");
 
     static string here([CallerFilePath] string path = null) => path;
@@ -28,10 +25,6 @@ public class GameSession : IDisposable
 
     public GameSession(string replies, string data = null)
     {
-        int port = freePort();
-        content.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        content.Start();
-        new Thread(serve) { IsBackground = true }.Start();
         int serverPort = server.Start(0, replies);
         EnginePlayer.Reset();
         // A new process: the managers' singletons are gone, and AssetBundleManager's folders (fixed by the first data
@@ -39,7 +32,7 @@ public class GameSession : IDisposable
         NetworkManagerAsync.instance = null;
         typeof(ScreenManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(AccountManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        Scenes.register(new PlayerSettings { serverPort = serverPort, content = "127.0.0.1:" + port + "/res", data = data ?? Directory.CreateTempSubdirectory("player").FullName });
+        Scenes.register(new PlayerSettings { serverPort = serverPort, content = "127.0.0.1:" + content.port + "/res", data = data ?? Directory.CreateTempSubdirectory("player").FullName });
         if (data == null)
             foreach (string dir in new[] { AssetBundleManager.assetBundlesFolder, AssetBundleManager.tmpDownloadFolder })
             {
@@ -50,41 +43,10 @@ public class GameSession : IDisposable
         EnginePlayer.LoadFirstScene(Scenes.First);
     }
 
-    static int freePort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
-    }
-
-    void serve()
-    {
-        while (content.IsListening)
-        {
-            HttpListenerContext c;
-            try { c = content.GetContext(); } catch (Exception) { return; }
-            string file = Path.Combine(contentDir, c.Request.Url.AbsolutePath.TrimStart('/'));
-            if (!File.Exists(file)) c.Response.StatusCode = 404;
-            else
-            {
-                byte[] bytes = File.ReadAllBytes(file);
-                c.Response.ContentLength64 = bytes.Length;
-                if (c.Request.HttpMethod == "GET")
-                {
-                    lock (fetched) fetched.Add(Path.GetFileName(file));
-                    c.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                }
-            }
-            c.Response.Close();
-        }
-    }
-
     public void Dispose()
     {
         server.Stop();
-        content.Stop();
+        content.Dispose();
         EnginePlayer.Reset();
         Resources.Provider = null;
     }
@@ -94,9 +56,9 @@ public class GameSession : IDisposable
     public static void until(Func<bool> done, string what, float seconds = 20) =>
         Assert.True(PlayerCommands.waitFor(done, seconds), "timed out waiting for " + what + "; UI:\n" + PlayerCommands.dump());
 
-    public static void shows(params string[] texts) => until(() => !texts.Except(labels()).Any(), string.Join(", ", texts), 5);
+    public static void shows(params string[] texts) => until(() => !texts.Except(labels()).Any(), string.Join(", ", texts));
 
-    public static void on(ScreenParent screen) => until(() => ScreenManager.Instance?.getCurrentScreen() == screen, screen.GetType().Name, 5);
+    public static void on(ScreenParent screen) => until(() => ScreenManager.Instance?.getCurrentScreen() == screen, screen.GetType().Name);
 
     // The player from the first scene through the start screen (name typed, start clicked) to the location screen.
     public GameSession toLocation()

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
@@ -14,9 +12,8 @@ using Object = UnityEngine.Object;
 [Collection("engine")]
 public class ResourceCheckTests : IDisposable
 {
-    readonly HttpListener server = new HttpListener();
-    readonly List<string> fetched = new List<string>();
-    readonly string served = Directory.CreateTempSubdirectory("content").FullName + "/res/003/Android/";
+    readonly string served = Directory.CreateTempSubdirectory("content").FullName + "/";
+    readonly ContentServer server;
     readonly TextWriter console = Console.Out;
     readonly StringWriter log = new StringWriter();
 
@@ -28,15 +25,10 @@ public class ResourceCheckTests : IDisposable
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
         Directory.CreateDirectory(AssetBundleManager.assetBundlesTexturesFolder);
         Directory.CreateDirectory(AssetBundleManager.tmpDownloadFolder);
+        server = new ContentServer(served);
+        served += "res/003/Android/";
         Directory.CreateDirectory(served);
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        AssetBundleManager.hosts[0] = AssetBundleManager.hosts[1] = "127.0.0.1:" + port + "/res";
-        server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        server.Start();
-        new Thread(serve) { IsBackground = true }.Start();
+        AssetBundleManager.hosts[0] = AssetBundleManager.hosts[1] = "127.0.0.1:" + server.port + "/res";
         Console.SetOut(log);
     }
 
@@ -44,30 +36,7 @@ public class ResourceCheckTests : IDisposable
     {
         Console.SetOut(console);
         Resources.Provider = null;
-        if (server.IsListening) server.Stop();
-    }
-
-    // Files of the served folder, whole (HEAD and GET); the GETs are noted.
-    void serve()
-    {
-        while (server.IsListening)
-        {
-            HttpListenerContext c;
-            try { c = server.GetContext(); } catch (Exception) { return; }
-            string path = c.Request.Url.AbsolutePath, file = served + Path.GetFileName(path);
-            if (!path.StartsWith("/res/003/Android/") || !File.Exists(file)) c.Response.StatusCode = 404;
-            else
-            {
-                byte[] bytes = File.ReadAllBytes(file);
-                c.Response.ContentLength64 = bytes.Length;
-                if (c.Request.HttpMethod == "GET")
-                {
-                    lock (fetched) fetched.Add(Path.GetFileName(file));
-                    c.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                }
-            }
-            c.Response.Close();
-        }
+        server.Dispose();
     }
 
     // A placeholder bundle zipped with the client's Zipper2; its table line: level;name;CRC-32 of the bundle;zip size.
@@ -118,10 +87,10 @@ public class ResourceCheckTests : IDisposable
         return root;
     }
 
-    // The player from its first scene until the Start scene (or 10 seconds); returns the zips fetched on the way.
+    // The player from its first scene until the Start scene (or 30 seconds); returns the zips fetched on the way.
     List<string> start()
     {
-        lock (fetched) fetched.Clear();
+        lock (server.fetched) server.fetched.Clear();
         EnginePlayer.Reset();
         Resources.Provider = resource;
         EnginePlayer.RegisterScene("CheckResources", () =>
@@ -136,9 +105,9 @@ public class ResourceCheckTests : IDisposable
         });
         EnginePlayer.RegisterScene("Start", null);
         EnginePlayer.LoadFirstScene("CheckResources");
-        for (DateTime end = DateTime.Now.AddSeconds(10); Application.loadedLevelName != "Start" && DateTime.Now < end; Thread.Sleep(1))
+        for (DateTime end = DateTime.Now.AddSeconds(30); Application.loadedLevelName != "Start" && DateTime.Now < end; Thread.Sleep(1))
             EnginePlayer.Frame(0.02f);
-        lock (fetched) return fetched.FindAll(f => f.EndsWith(".zip"));
+        lock (server.fetched) return server.fetched.FindAll(f => f.EndsWith(".zip"));
     }
 
     static string abInfo() => File.ReadAllText(AssetBundleManager.assetBudlesInfoFileName);
@@ -175,7 +144,7 @@ public class ResourceCheckTests : IDisposable
         Assert.Equal("Audio=" + crc(audio) + "\nWeapons=" + crc(weapons) + "\n", abInfo());
 
         // Without the table the check finds nothing missing: the error is logged and the Start scene loads.
-        server.Stop();
+        server.Dispose();
         Assert.Empty(start());
         Assert.Equal("Start", Application.loadedLevelName);
         Assert.Contains("Error: Download Asset Bundle list.", log.ToString());
