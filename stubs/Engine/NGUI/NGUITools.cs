@@ -1,4 +1,5 @@
 // Stands in for NGUITools: creates children and components, activates, destroys and finds them.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class NGUITools
@@ -55,6 +56,17 @@ public static class NGUITools
     {
         T comp = go.GetComponent<T>();
         return comp != null ? comp : go.AddComponent<T>();
+    }
+
+    // The active children of t, in order: what UIGrid and UITable place.
+    internal static List<Transform> ActiveChildren(Transform t)
+    {
+        List<Transform> list = new List<Transform>();
+        for (int i = 0; i < t.childCount; ++i)
+        {
+            if (t.GetChild(i).gameObject.activeSelf) list.Add(t.GetChild(i));
+        }
+        return list;
     }
 
     public static void SetActive(GameObject go, bool state)

@@ -22,26 +22,15 @@ public class UIGrid : MonoBehaviour
         Reposition();
     }
 
-    List<Transform> GetChildList()
-    {
-        List<Transform> list = new List<Transform>();
-        for (int i = 0; i < transform.childCount; ++i)
-        {
-            Transform t = transform.GetChild(i);
-            if (t.gameObject.activeSelf) list.Add(t);
-        }
-        return list;
-    }
-
     public Transform GetChild(int index)
     {
-        List<Transform> list = GetChildList();
+        List<Transform> list = NGUITools.ActiveChildren(transform);
         return index >= 0 && index < list.Count ? list[index] : null;
     }
 
     public void Reposition()
     {
-        List<Transform> list = GetChildList();
+        List<Transform> list = NGUITools.ActiveChildren(transform);
         int x = 0, y = 0, maxX = 0, maxY = 0;
         foreach (Transform t in list)
         {

@@ -20,20 +20,9 @@ public class UITable : MonoBehaviour
         Reposition();
     }
 
-    List<Transform> GetChildList()
-    {
-        List<Transform> list = new List<Transform>();
-        for (int i = 0; i < transform.childCount; ++i)
-        {
-            Transform t = transform.GetChild(i);
-            if (t.gameObject.activeSelf) list.Add(t);
-        }
-        return list;
-    }
-
     public void Reposition()
     {
-        List<Transform> list = GetChildList();
+        List<Transform> list = NGUITools.ActiveChildren(transform);
         int cols = columns > 0 ? columns : list.Count;
         if (cols == 0) return;
         Vector2[] sizes = new Vector2[list.Count];
