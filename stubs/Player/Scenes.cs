@@ -1,5 +1,5 @@
 // Stands in for the scenes and built-in assets of the Unity player: the objects that each scene's code looks up, and the
-// prefabs and text it loads from Resources, built from code with blank engine objects where art would be.
+// prefabs and text it loads from Resources or from the bundles, built from code with blank engine objects where art would be.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +22,8 @@ public static class Scenes
         { "Prefabs/UI/MessageWindow", messageWindow },
         { ResourcesGui, resourcesGui },
         { FightSettings, fightSettings },
+        { "Audio:Audio", audio },
+        { "Audio:FightAudio", () => prefab("FightAudio") },
     };
     static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
@@ -53,7 +55,8 @@ public static class Scenes
             if (type.IsAssignableFrom(typeof(TextAsset)) && File.Exists(Path.Combine(resourcesDir, path + ext)))
                 return assets[path] = new TextAsset(File.ReadAllBytes(Path.Combine(resourcesDir, path + ext))) { name = Path.GetFileName(path) };
         if (path.StartsWith(Atlas)) return assets[path] = prefab(path.Substring(Atlas.Length), typeof(UIAtlas));
-        if (!builders.TryGetValue(path, out Func<Object> build)) return null;
+        if (!builders.TryGetValue(path, out Func<Object> build))
+            return path.StartsWith("Audio:") ? assets[path] = new AudioClip { name = path.Substring(6) } : null;
         return assets[path] = build();
     }
 
@@ -144,6 +147,17 @@ public static class Scenes
             message.functionName = name == "ButtonOk" ? "onOkButtonClick" : "onCancelButtonClick";
             obj("Label", button, typeof(UILabel), typeof(UILocalize));
         }
+        return go;
+    }
+
+    // The bundle Audio's prefab: the game's Audio with its music (looping) and sound sources; its other assets are clips.
+    static Object audio()
+    {
+        GameObject go = prefab("Audio");
+        Audio audio = go.AddComponent<Audio>();
+        audio.mainAudio = go.AddComponent<AudioSource>();
+        audio.mainAudio.loop = true;
+        audio.secondAudio = go.AddComponent<AudioSource>();
         return go;
     }
 

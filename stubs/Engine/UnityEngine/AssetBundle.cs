@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.AssetBundle: opened from its file (null where the file is missing); its assets are blank placeholders.
+// Stand-in for UnityEngine.AssetBundle: opened from its file (null where the file is missing); its assets are those the
+// player builds (asked for as "BUNDLE:ASSET"), else blank placeholders.
 using System;
 using System.IO;
 
@@ -20,7 +21,7 @@ namespace UnityEngine
 
         public Object mainAsset => Load(name, typeof(GameObject));
         public Object Load(string name) => Load(name, typeof(GameObject));
-        public Object Load(string name, Type type) => Loaded() ? Resources.Placeholder(name, type) : null;
+        public Object Load(string name, Type type) => Loaded() ? Resources.Provided(this.name.Split('.')[0] + ":" + name, type) ?? Resources.Placeholder(name, type) : null;
         public AssetBundleRequest LoadAsync(string name, Type type) => new AssetBundleRequest { asset = Load(name, type), isDone = true, progress = 1f };
         public Object[] LoadAll() => new Object[0];
         public Object[] LoadAll(Type type) => new Object[0];

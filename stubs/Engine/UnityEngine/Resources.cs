@@ -17,11 +17,11 @@ namespace UnityEngine
         }
         public static AsyncOperation UnloadUnusedAssets() => AsyncOperation.Done();
 
-        // The player's built-in assets (path, type => asset, or null for a placeholder). A GameObject it builds (scripts not
+        // The player's built-in assets and those of the bundles (path, or BUNDLE:ASSET; type => asset, or null for a placeholder). A GameObject it builds (scripts not
         // woken) becomes a prefab asset: out of the scene, copied by Instantiate.
         public static Func<string, Type, Object> Provider;
 
-        static Object Provided(string path, Type type)
+        internal static Object Provided(string path, Type type)
         {
             if (Provider == null) return null;
             Object o;
