@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The location the player stands in: its ways to other locations (marked when they have news, with the
 /// compass arrow where the current quest points) and the ways to hunting, fights, duels, shop, bank, chat,
-/// mail, clan, the player's character, top and tavern. Back offers to leave the game.
+/// mail, clan, the player's character, top, tavern and settings. Back offers to leave the game.
 /// </summary>
 public class ScreenLocation : ScreenParent
 {
@@ -110,6 +110,7 @@ public class ScreenLocation : ScreenParent
             ScreenTavern.Instance.setChatName(Localization.Get("tavernChat"));
             ScreenTavern.show(ScreenChat.DEFAULT_CHAT_ID);
         });
+        addButton(p, "settings", "settings", butW, butH, x, y, ref n, delegate { ScreenSettings.Instance.show(ScreenManager.Instance); });
     }
 
     // The n-th button, in two columns from the top right.
