@@ -24,6 +24,7 @@ public static class Scenes
         { FightSettings, fightSettings },
         { "Audio:Audio", audio },
         { "Audio:FightAudio", () => prefab("FightAudio") },
+        { "Prefabs/shopItem", shopItem },
     };
     static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
@@ -165,6 +166,55 @@ public static class Scenes
     {
         GameObject go = prefab("Settings", typeof(BoxCollider));
         obj("SettingsBackground", go, typeof(UISprite));
+        return go;
+    }
+
+    // A row of the shop (ScreenShop.createFilterSlot0): the thing's card (info) and its outfit button, which holds the
+    // name, style, level, durability, quantity and price labels, the buy button, the sell button and the repair mark.
+    static Object shopItem()
+    {
+        T add<T>(string name, GameObject parent) where T : Component => obj(name, parent).AddComponent<T>();
+        GameObject go = prefab("shopItem");
+        ShopItemScript item = go.AddComponent<ShopItemScript>();
+        GameObject info = obj("info", go);
+        item.info = info.transform;
+        item.infoAction = info.AddComponent<OnClickAction>();
+        item.itemCollider = info.AddComponent<BoxCollider>();
+        item.dragScrollView = info.AddComponent<UIDragScrollView>();
+        item.infoBg = add<UISprite>("infoBg", info);
+        item.infoSlot = add<UISprite>("infoSlot", info);
+        item.infoImage = add<UISprite>("infoImage", info);
+        item.infoLabel = add<UILabel>("infoLabel", info);
+
+        GameObject outfit = obj("outfitItemButton", go);
+        item.outfitItemButton = outfit.transform;
+        item.outfitBg = outfit.AddComponent<UISprite>();
+        item.outfitAction = outfit.AddComponent<OnClickAction>();
+        item.outfitCollider = outfit.AddComponent<BoxCollider>();
+        item.outfitDragScrollView = outfit.AddComponent<UIDragScrollView>();
+        item.outfitRepair = add<UISprite>("outfitRepair", outfit);
+        item.outfitSell = add<UISprite>("outfitSell", outfit);
+        GameObject sell = obj("outfitSellButton", outfit, typeof(BoxCollider));
+        item.outfitSellButton = sell.transform;
+        item.outfitSellAction = sell.AddComponent<OnClickAction>();
+        item.outfitSellSprite = add<UISprite>("outfitSellSprite", sell);
+        GameObject buy = obj("outfitBuy", outfit, typeof(BoxCollider));
+        item.outfitBuy = buy.transform;
+        item.outfitBuyAction = buy.AddComponent<OnClickAction>();
+        item.buyScale = buy.AddComponent<UIButtonScale>();
+        item.outfitBuySprite = add<UISprite>("outfitBuySprite", buy);
+        item.outfitBuyLabel = add<UILabel>("outfitBuyLabel", buy);
+        item.outfitBuyLabel.gameObject.AddComponent<UILocalize>().key = "Buy";
+        item.outfitName = add<UILabel>("outfitName", outfit);
+        item.outfitStyle = add<UILabel>("outfitStyle", outfit);
+        item.outfitStyleValue = add<UILabel>("outfitStyleValue", outfit);
+        item.outfitLevel = add<UILabel>("outfitLevel", outfit);
+        item.outfitLevelValue = add<UILabel>("outfitLevelValue", outfit);
+        item.outfitDurability = add<UILabel>("outfitDurability", outfit);
+        item.outfitDurabilityValue = add<UILabel>("outfitDurabilityValue", outfit);
+        item.outfitQuantity = add<UILabel>("outfitQuantity", outfit);
+        item.outfitQuantityValue = add<UILabel>("outfitQuantityValue", outfit);
+        item.outfitPrice = add<UILabel>("outfitPrice", outfit);
         return go;
     }
 
