@@ -53,6 +53,11 @@ public class GooglePurchaseNotificator : MonoBehaviour {
 	private static GooglePurchaseNotificator instance;
 	
 	private List<GooglePurchaseNotification> notifications = new List<GooglePurchaseNotification>();
+
+	// The store's answers are taken once for the program, by whichever instance is the singleton then.
+	static GooglePurchaseNotificator() {
+		GoogleIAP.Instance.purchaseAnswered += onPurchaseAnswered;
+	}
 	
 	/// <summary>
 	/// The first instance becomes the singleton; later copies destroy only this component, not
@@ -107,6 +112,15 @@ public class GooglePurchaseNotificator : MonoBehaviour {
 		instance.notifications.Add(n);
 		instance.saveNotifications();
 		send(n);
+	}
+
+	/// <summary>
+	/// The store's answer to a purchase: a paid one is kept and sent, with the user as its sender too.
+	/// </summary>
+	private static void onPurchaseAnswered(GoogleIAP.Purchase purchase) {
+		if (purchase.paid) {
+			addNotification(UserState.Instance.Id, UserState.Instance.Id, purchase.packageName, purchase.productId, purchase.token, purchase.orderId);
+		}
 	}
 
 	public static void removeNotificaton(string merchantOrderNumber) {

@@ -1,4 +1,4 @@
-// Stand-in for the device layer (phone info, SMS, analytics) on a desktop: a plain device with no telephony.
+// Stand-in for the device layer (phone info, SMS, analytics) on a desktop: a phone whose SMS are only logged.
 using System;
 using System.Globalization;
 
@@ -46,11 +46,11 @@ public class HardwareWrapper {
 	}
 
 	public bool isTelephonyAvailable() {
-		return false;
+		return true;
 	}
 
 	public void sendSms(string number, string text) {
-		Debug.Log(string.Format("HardwareWrapper.sendSms: no telephony, not sent to {0}: {1}", number, text));
+		Debug.Log(string.Format("HardwareWrapper.sendSms: sent to {0}: {1}", number, text));
 	}
 
 	public static void sendGAEvent(string category, string action, string label) {
