@@ -89,8 +89,10 @@ public class ScreenEmailSimpleBind : ScreenParent
         }
         else
         {
-            // Locked until PacketEmailPinState answers; it unlocks and opens the PIN check.
+            // Locked until PacketEmailPinState answers; it unlocks and opens the PIN check. The account button stays
+            // disabled till then.
             ScreenParent.screenLock(ScreenManager.Instance);
+            AccountManager.Instance.AccountButtonEnabled = false;
             NetworkManagerAsync.instance.sendEmailRequest(email);
         }
     }

@@ -60,8 +60,10 @@ public class ScreenEmailStartPin : ScreenParent
         ScreenUtils.setPosition(send.gameObject, UIWidget.Pivot.Center, new Vector3(-butW / 2, -2 * butH, 0));
         send.button.addClickEvent(delegate
         {
-            // Locked until PacketEmailPinState answers; it unlocks and opens the PIN check.
+            // Locked until PacketEmailPinState answers; it unlocks and opens the PIN check. The account button stays
+            // disabled till then.
             ScreenParent.screenLock(ScreenManager.Instance);
+            AccountManager.Instance.AccountButtonEnabled = false;
             NetworkManagerAsync.instance.sendEmailRequest(email);
         });
         ImageButtonControl cancel = ScreenUtils.addImageSlicedButton(panelScreen.gameObject, "cancel", "a1_button-scale", "a1_button-scale-selected",

@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The location the player stands in: its ways to other locations (marked when they have news, with the
 /// compass arrow where the current quest points) and the ways to hunting, fights, duels, shop, bank, chat,
-/// mail, clan, the player's character, top and tavern. Back offers to leave the game.
+/// mail, clan, the location's land (where it can be captured), tournaments, the player's character, top and
+/// tavern. Back offers to leave the game.
 /// </summary>
 public class ScreenLocation : ScreenParent
 {
@@ -104,6 +105,8 @@ public class ScreenLocation : ScreenParent
             if (ClanManager.Instance.Id != 0) ScreenClan.show();
             else ScreenClanNotExist.Instance.show(ScreenManager.Instance);
         });
+        if (location.CaptureEnabled) addButton(p, "land", "land", butW, butH, x, y, ref n, delegate { NetworkManagerAsync.instance.sendLandRequest(locationId); });
+        addButton(p, "tournaments", "tournaments", butW, butH, x, y, ref n, delegate { NetworkManagerAsync.instance.sendTournamentStateRequest(0); });
         addButton(p, "top", "top", butW, butH, x, y, ref n, ScreenTop.show);
         addButton(p, "tavern", "tavern", butW, butH, x, y, ref n, delegate
         {

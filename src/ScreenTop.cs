@@ -125,6 +125,7 @@ public class ScreenTop : ScreenParent
 	/// </summary>
 	private static void resetData() {
 		Instance.currentPage = 0;
+		if (Instance.pageLabel != null) Instance.pageLabel.text = "1";
 		Instance.reset = true;
 		Instance.resetPanel = true;
 		Instance.lastRequiredItem = 0;

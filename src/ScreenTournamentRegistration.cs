@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// List of the tournaments the server sent; a row opens the tournament's own screen. The static helpers
-/// are shared with the tournament screens.
+/// List of the tournaments the server sent; a row opens the tournament's own screen, the button below it the
+/// glory wall (the tournament top). The static helpers are shared with the tournament screens.
 /// </summary>
 public class ScreenTournamentRegistration : ScreenParent
 {
@@ -43,22 +43,30 @@ public class ScreenTournamentRegistration : ScreenParent
 
     private void create(ScreenManager _sm)
     {
-        int rowH;
+        int rowH, butW, butH;
         Vector4 margins;
         if (_sm.gSize == GSize.G480)
         {
             rowH = ScaleUtils.scaledPosition(60);
-            margins = ScaleUtils.scaledVector(new Vector4(-55, 15, 20, -15));
+            butW = ScaleUtils.scaledPosition(200);
+            butH = ScaleUtils.scaledPosition(42);
+            margins = ScaleUtils.scaledVector(new Vector4(-55, 15, 65, -15));
         }
         else
         {
             rowH = ScaleUtils.scaledPosition(80);
-            margins = ScaleUtils.scaledVector(new Vector4(-77, 30, 30, -30));
+            butW = ScaleUtils.scaledPosition(280);
+            butH = ScaleUtils.scaledPosition(64);
+            margins = ScaleUtils.scaledVector(new Vector4(-77, 30, 100, -30));
         }
         panelScreen = ScreenUtils.addPanel(_sm._panel.gameObject, "panel", -1);
         UISprite bg = ScreenUtils.addSlicedSprite(panelScreen.gameObject, "a1_bg", "a1_bg", 2, 2);
         AnchorsUtils.unified(bg, panelScreen.transform, margins);
         NGUITools.AddWidgetCollider(bg.gameObject);
+        ImageButtonControl glory = ScreenUtils.addImageSlicedButton(panelScreen.gameObject, "gloryWall", "a1_button-scale", "a1_button-scale-selected", butW, butH,
+                                                                    titleStyle, "screenGloryWall");
+        ScreenUtils.setPosition(glory.gameObject, UIWidget.Pivot.Bottom, new Vector3(0, margins.z / 2, 0));
+        glory.button.addClickEvent(ScreenTop.showTournament);
         view = ScreenUtils.addScrollView(panelScreen.gameObject, bg.transform, new Vector4(0, 0), 1, bg.width, rowH, 1, UIGrid.Arrangement.Horizontal,
                                          UIScrollView.Movement.Vertical, "a1_scroll", "a1_scroll-handler", UIProgressBar.FillDirection.TopToBottom, UIAnchor.Side.Left);
         if (tournaments == null || tournaments.Length == 0)

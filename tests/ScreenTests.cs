@@ -145,6 +145,7 @@ public class ScreenTests : IClassFixture<ScreenTests.AtLocation>
         click("ok");
         PlayerCommands.type("email_repeat", "a@b.cd");
         Assert.StartsWith("EMAIL {\"email\":\"a@b.cd\",", s.request("EMAIL", () => click("emailBind")));
+        Assert.False(AccountManager.Instance.AccountButtonEnabled);
 
         s.send("EMAIL_PIN_STATE {\"state\":\"PIN\",\"email\":\"a@b.cd\"}");
         on(ScreenEmailBindVerify.Instance);
