@@ -47,8 +47,10 @@ public class ScrollView
         if (scrollBar != null) scrollBar.value = value;
     }
 
+    // A view whose screen was hidden (its grid or table destroyed with it) has nothing left to clear.
     public void clearAll()
     {
+        if (grid == null && table == null) return;
         Transform t = content.transform;
         for (int i = t.childCount - 1; i >= 0; i--) {
             GameObject child = t.GetChild(i).gameObject;
