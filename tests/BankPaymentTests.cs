@@ -12,15 +12,7 @@ public class BankPaymentTests : IClassFixture<ScreenTests.AtLocation>
     public BankPaymentTests(ScreenTests.AtLocation session)
     {
         s = session;
-        if (ScreenManager.Instance.getCurrentScreen() == ScreenLocation.Instance) return;
-        s.send("LOCATION_ENTER {\"locationId\":1}");
-        on(ScreenLocation.Instance);
-    }
-
-    static void click(string name)
-    {
-        Assert.True(PlayerCommands.click(name) != null, "no button " + name + "; UI:\n" + PlayerCommands.dump());
-        PlayerCommands.wait(0.1f);
+        session.backToLocation();
     }
 
     [Fact]
@@ -44,18 +36,17 @@ public class BankPaymentTests : IClassFixture<ScreenTests.AtLocation>
         Assert.Single(s.received(), p => p.StartsWith("BANK_GOOGLE_PLAY_PURCHASE "));
 
         // Kept until the server's answer: an INITOK sends it again; after the answer, the INITOK that brings the location
-        // back from the bank sends nothing before the chat opened there.
+        // back from the bank sends nothing before the tournament request made there.
         Assert.Equal(sent, s.request("BANK_GOOGLE_PLAY_PURCHASE", () => s.send("INITOK {\"path\":\"Location\"}")));
         on(ScreenLocation.Instance);
         click("bank");
-        s.request("CHAT_START", () =>
+        s.request("TOURNAMENT_STATE_REQUEST", () =>
         {
             s.send("BANK_GOOGLE_PLAY_PURCHASE {\"merchantOrderNumber\":\"GPA.1\"}", "INITOK {\"path\":\"Location\"}");
             on(ScreenLocation.Instance);
-            click("chat");
+            click("tournaments");
         });
         Assert.DoesNotContain(s.received(), p => p.StartsWith("BANK_GOOGLE_PLAY_PURCHASE "));
-        s.request("CHAT_STOP", PlayerCommands.back);
     }
 
     [Fact]

@@ -58,6 +58,13 @@ public class GameSession : IDisposable
 
     public static void shows(params string[] texts) => until(() => !texts.Except(labels()).Any(), string.Join(", ", texts));
 
+    // Clicks the button (the test fails where there is none) and lets its frames run.
+    public static void click(string name)
+    {
+        Assert.True(PlayerCommands.click(name) != null, "no button " + name + "; UI:\n" + PlayerCommands.dump());
+        PlayerCommands.wait(0.1f);
+    }
+
     public static void on(ScreenParent screen) => until(() => ScreenManager.Instance?.getCurrentScreen() == screen, screen.GetType().Name);
 
     // The player from the first scene through the start screen (name typed, start clicked) to the location screen.

@@ -19,19 +19,10 @@ public class JobTests : IClassFixture<ScreenTests.AtLocation>
     static string statusBar(int moneyGame) => "STATUSBAR {\"level\":1,\"health\":100,\"healthMax\":100,\"experience\":0,\"experienceMax\":100,"
         + "\"experienceStart\":0,\"moneyReal\":0,\"moneyGame\":" + moneyGame + "}";
 
-    // Each test starts on the location screen, where the server's LOCATION_ENTER puts the player.
     public JobTests(ScreenTests.AtLocation session)
     {
         s = session;
-        if (ScreenManager.Instance.getCurrentScreen() == ScreenLocation.Instance) return;
-        s.send("LOCATION_ENTER {\"locationId\":1}");
-        on(ScreenLocation.Instance);
-    }
-
-    static void click(string name)
-    {
-        Assert.True(PlayerCommands.click(name) != null, "no button " + name + "; UI:\n" + PlayerCommands.dump());
-        PlayerCommands.wait(0.1f);
+        session.backToLocation();
     }
 
     // A message of this user in the chat; its row opens his card (the player's own: his character).

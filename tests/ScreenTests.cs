@@ -10,23 +10,22 @@ public class ScreenTests : IClassFixture<ScreenTests.AtLocation>
     public class AtLocation : GameSession
     {
         public AtLocation() : base(Replies) { toLocation(); }
+
+        // Each test starts on the location screen, where the server's LOCATION_ENTER puts the player.
+        public void backToLocation()
+        {
+            if (ScreenManager.Instance.getCurrentScreen() == ScreenLocation.Instance) return;
+            send("LOCATION_ENTER {\"locationId\":1}");
+            on(ScreenLocation.Instance);
+        }
     }
 
     readonly GameSession s;
 
-    // Each test starts on the location screen, where the server's LOCATION_ENTER puts the player.
     public ScreenTests(AtLocation session)
     {
         s = session;
-        if (ScreenManager.Instance.getCurrentScreen() == ScreenLocation.Instance) return;
-        s.send("LOCATION_ENTER {\"locationId\":1}");
-        on(ScreenLocation.Instance);
-    }
-
-    static void click(string name)
-    {
-        Assert.True(PlayerCommands.click(name) != null, "no button " + name + "; UI:\n" + PlayerCommands.dump());
-        PlayerCommands.wait(0.1f);
+        session.backToLocation();
     }
 
     [Fact]

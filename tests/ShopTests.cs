@@ -7,12 +7,6 @@ using static GameSession;
 [Collection("engine")]
 public class ShopTests
 {
-    static void click(string name)
-    {
-        Assert.True(PlayerCommands.click(name) != null, "no button " + name + "; UI:\n" + PlayerCommands.dump());
-        PlayerCommands.wait(0.1f);
-    }
-
     [Fact]
     public void TheShopSellsItsThingsBuysBackAnUnwornOneAndRefusesWhatThePlayerCannotPay()
     {
