@@ -1,4 +1,4 @@
-// Stands in for the player's touches and screen: typed commands (click, type, back, dump, wait, quit) on the live UI
+// Stands in for the player's touches and screen: typed commands (click, type, swipe, back, dump, wait, quit) on the live UI
 // tree, and the frame loop at 30 frames a second in real time; used by the player program and by tests in-process.
 using System;
 using System.Collections.Generic;
@@ -43,6 +43,19 @@ public static class PlayerCommands
     }
 
     public static void back() => EnginePlayer.PressKey(KeyCode.Escape);
+
+    // Holds the mouse down at (x1, y1), moves it to (x2, y2) over a few frames, then releases it (screen pixels, y up).
+    public static void swipe(float x1, float y1, float x2, float y2)
+    {
+        const int steps = 4;
+        for (int i = 0; i <= steps; i++)
+        {
+            EnginePlayer.SetMouse(true, new Vector3(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps, 0));
+            frame();
+        }
+        EnginePlayer.SetMouse(false, new Vector3(x2, y2, 0));
+        frame();
+    }
 
     // Clicks the active button whose object name or path (or the end of it), or else whose label text, is name; the
     // topmost (last made) when several are. Returns the object clicked, null when none is.
@@ -117,6 +130,11 @@ public static class PlayerCommands
                 if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) wait(seconds);
                 else output.WriteLine("wait SECONDS");
                 break;
+            case "swipe":
+                float[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : float.NaN).ToArray();
+                if (xy.Length == 4 && !xy.Any(float.IsNaN)) swipe(xy[0], xy[1], xy[2], xy[3]);
+                else output.WriteLine("swipe X1 Y1 X2 Y2");
+                break;
             case "click":
                 GameObject button = find(rest, active().Where(clickable), true);
                 output.WriteLine(button != null ? "click " + path(button) : "no button " + rest);
@@ -130,7 +148,7 @@ public static class PlayerCommands
                 type(field, text);
                 break;
             default:
-                output.WriteLine("commands: click NAME | type NAME TEXT | back | dump | wait SECONDS | quit");
+                output.WriteLine("commands: click NAME | type NAME TEXT | swipe X1 Y1 X2 Y2 | back | dump | wait SECONDS | quit");
                 break;
         }
         return true;

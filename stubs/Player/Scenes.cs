@@ -14,6 +14,8 @@ public static class Scenes
 
     // Assets of the player itself (not the game's): the resource screens' UI, the fight's settings button, blank atlases.
     const string ResourcesGui = "Player/ResourcesGui", FightSettings = "Player/FightSettings", Atlas = "Player/Atlas/";
+    // The parts of the hero and monster models (the main model, a blank effect) and the scenes of the screens with a model.
+    const string Body = "Player/Body", Effect = "Player/Effect", SceneObjects = "Prefabs/Scenes/";
 
     static readonly Dictionary<string, Func<Object>> builders = new Dictionary<string, Func<Object>>
     {
@@ -24,6 +26,9 @@ public static class Scenes
         { FightSettings, fightSettings },
         { "Audio:Audio", audio },
         { "Audio:FightAudio", () => prefab("FightAudio") },
+        { Body, body },
+        { Effect, () => effect("Effect") },
+        { "Effects:Appearance", () => effect("Appearance") },
     };
     static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
@@ -55,6 +60,13 @@ public static class Scenes
             if (type.IsAssignableFrom(typeof(TextAsset)) && File.Exists(Path.Combine(resourcesDir, path + ext)))
                 return assets[path] = new TextAsset(File.ReadAllBytes(Path.Combine(resourcesDir, path + ext))) { name = Path.GetFileName(path) };
         if (path.StartsWith(Atlas)) return assets[path] = prefab(path.Substring(Atlas.Length), typeof(UIAtlas));
+        // The scene of a screen that shows a model holds the script of its name (ScreenShopScene, ScreenHunterBotScene...).
+        string scene = path.StartsWith(SceneObjects) ? path.Substring(SceneObjects.Length) : null;
+        if (scene != null) return assets[path] = prefab(scene, typeof(SceneObject).Assembly.GetType(scene));
+        // The models of ScreenManager.heroAB (heroes 0-3 and 22-23, the others monsters), from their bundles or Resources.
+        string[][] models = ScreenManager.Instance?.heroAB ?? new string[0][];
+        int id = Array.FindIndex(models, m => path == m[0] + ":" + m[1] || m[0] == "" && path == "Prefabs/Hr/" + m[1]);
+        if (id >= 0) return assets[path] = model(models[id][1], id < 4 || id >= 22);
         if (!builders.TryGetValue(path, out Func<Object> build))
             return path.StartsWith("Audio:") ? assets[path] = new AudioClip { name = path.Substring(6) } : null;
         return assets[path] = build();
@@ -165,6 +177,41 @@ public static class Scenes
     {
         GameObject go = prefab("Settings", typeof(BoxCollider));
         obj("SettingsBackground", go, typeof(UISprite));
+        return go;
+    }
+
+    // A hero or monster model: Transformation with its main model and stun effect, the handlers of its actions (a bot's,
+    // or a hero's with the blank effects of its super blows and the Armament that dresses its main model).
+    static GameObject model(string name, bool hero)
+    {
+        Type actions = !hero ? typeof(BotAnimations) : name.StartsWith("HeroWoman") ? typeof(HeroGirlAni) : typeof(HeroAni);
+        GameObject go = prefab(name, typeof(Transformation), actions), effect = asset<GameObject>(Effect);
+        Transformation trm = go.GetComponent<Transformation>();
+        trm.transformations = new[] { asset<GameObject>(Body) };
+        trm.stunPrefab = effect;
+        if (!hero) return go;
+        go.AddComponent<Armament>();
+        HeroImpl h = go.GetComponent<HeroImpl>();
+        h.superSplesh = h.superSplesh1 = h.superSplesh2 = h.superSplesh3 = h.superAttack2 = h.wave = h.superSprey = effect;
+        return go;
+    }
+
+    // The main model: an Animation whose default clip (idle) plays at once, and the hands that Armament finds.
+    static Object body()
+    {
+        GameObject go = prefab("Body");
+        go.AddComponent<Animation>().clip = new AnimationClip { name = "idle" };
+        obj(Armament.BASE_FOR_WEAPON_NAME, go);
+        obj(Armament.BASE_FOR_SHIELD_NAME, go);
+        return go;
+    }
+
+    // A blank effect: a particle system, with two children that hold one and an animation each.
+    static Object effect(string name)
+    {
+        GameObject go = prefab(name, typeof(ParticleSystem));
+        obj("Part1", go, typeof(ParticleSystem), typeof(Animation));
+        obj("Part2", go, typeof(ParticleSystem), typeof(Animation));
         return go;
     }
 

@@ -29,7 +29,7 @@ namespace UnityEngine
             Application.Load(i);
         }
 
-        // One frame: pending scene load, Start and Update, invokes, coroutines, LateUpdate, end-of-frame coroutines, destroys.
+        // One frame: pending scene load, Start and Update, invokes, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, destroys.
         public static void Frame(float deltaTime)
         {
             Time.Advance(deltaTime);
@@ -39,11 +39,15 @@ namespace UnityEngine
             MonoBehaviour.RunInvokes();
             Coroutine.RunAll(false);
             MonoBehaviour.RunUpdates("LateUpdate");
+            MonoBehaviour.RunUpdates("OnGUI");
             Coroutine.RunAll(true);
             Object.ProcessDestroys();
         }
 
         public static void PressKey(KeyCode key) => Input.Press(key);
+
+        // The mouse (left button) as the next frames see it: held down or not, at that screen position (pixels, y up).
+        public static void SetMouse(bool down, Vector3 position) { Input.mouseDown = down; Input.mousePosition = position; }
 
         // The live objects at the top of the scene tree, in creation order.
         public static IEnumerable<GameObject> RootObjects => GameObject.scene.Where(g => !g.destroyed && g.transform.parent == null).ToArray();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: no touches or mouse; keys come from the player (its typed `back` is Escape).
+// Stand-in for UnityEngine.Input: no touches; keys and the mouse come from the player (its typed `back` is Escape, `swipe` drags the mouse).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,8 +10,9 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKey(KeyCode key) => down.Contains(key);
-        public static bool GetMouseButton(int button) => false;
-        public static Vector3 mousePosition => new Vector3(0, 0, 0);
+        public static bool GetMouseButton(int button) => button == 0 && mouseDown;
+        public static Vector3 mousePosition { get; internal set; }
+        internal static bool mouseDown;
 
         internal static void Press(KeyCode key) { lock (queued) queued.Add(key); }
 
@@ -22,6 +23,6 @@ namespace UnityEngine
             lock (queued) { down.UnionWith(queued); queued.Clear(); }
         }
 
-        internal static void ResetState() { queued.Clear(); down.Clear(); }
+        internal static void ResetState() { queued.Clear(); down.Clear(); mouseDown = false; mousePosition = Vector3.zero; }
     }
 }
