@@ -47,6 +47,19 @@ public class JobTests : IClassFixture<ScreenTests.AtLocation>
         on(ScreenCharacter.Instance);
     }
 
+    // His things, once the hero model that locks the screen while it is made stands.
+    static void toThings()
+    {
+        click("things");
+        modelStands(ScreenCharacter2.Instance);
+    }
+
+    static void modelStands(ScreenParent screen)
+    {
+        on(screen);
+        until(() => screen.object3d != null && !ScreenParent.isLocked(), "the hero model");
+    }
+
     [Fact]
     public void HuntingListsTheMonstersOfTheLocationAndARowPicksOne()
     {
@@ -103,14 +116,13 @@ public class JobTests : IClassFixture<ScreenTests.AtLocation>
         shows("character", "Hero [1]", "gifts", "Rose\nCake");
         Assert.Contains(labels(), l => l.StartsWith("race: Elf\nrating: 7\n") && l.Contains("endurance: 5/10\n"));
 
-        click("things");
-        on(ScreenCharacter2.Instance);
+        toThings();
         shows("Axe", "helmet");
         click("slot-weapon");
         shows("Sword", "Axe", "20 / 50", "Unwear");
         click("Wear");
         PlayerCommands.back();
-        on(ScreenCharacter2.Instance);
+        modelStands(ScreenCharacter2.Instance);
         shows("Sword");
         Assert.StartsWith("THINGS_WEARED {\"weared\":[101],", s.request("THINGS_WEARED", PlayerCommands.back));
         on(ScreenCharacter.Instance);
@@ -120,7 +132,7 @@ public class JobTests : IClassFixture<ScreenTests.AtLocation>
     public void ARepairTakesItsPriceAndTooLittleMoneyIsToldAndNothingSent()
     {
         toCharacter(32, 10);
-        click("things");
+        toThings();
         click("slot-weapon");
         click("repair");
         shows("repair_msg_text");
