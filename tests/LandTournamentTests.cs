@@ -11,13 +11,10 @@ public class LandTournamentTests : IClassFixture<ScreenTests.AtLocation>
     // The location of the land: it can be captured.
     const string Keep = "LOCATION_NAME {\"locationId\":2,\"locationName\":\"Keep\",\"imageName\":\"keep.png\",\"sceneId\":0,\"minLevel\":0,\"capture\":true}";
 
-    // Each test starts on the screen of location 1, where the server's LOCATION_ENTER puts the player.
     public LandTournamentTests(ScreenTests.AtLocation session)
     {
         s = session;
-        if (ScreenManager.Instance.getCurrentScreen() == ScreenLocation.Instance) return;
-        s.send("LOCATION_ENTER {\"locationId\":1}");
-        on(ScreenLocation.Instance);
+        session.backToLocation();
     }
 
     [Fact]

@@ -11,10 +11,10 @@ public class ScreenTests : IClassFixture<ScreenTests.AtLocation>
     {
         public AtLocation() : base(Replies) { toLocation(); }
 
-        // Each test starts on the location screen, where the server's LOCATION_ENTER puts the player.
+        // Each test starts on the screen of location 1, where the server's LOCATION_ENTER puts the player.
         public void backToLocation()
         {
-            if (ScreenManager.Instance.getCurrentScreen() == ScreenLocation.Instance) return;
+            if (ScreenManager.Instance.getCurrentScreen() == ScreenLocation.Instance && ScreenParent.getLocationId() == 1) return;
             send("LOCATION_ENTER {\"locationId\":1}");
             on(ScreenLocation.Instance);
         }
