@@ -15,7 +15,9 @@ public class PlayerPathTests
         using var s = new GameSession(Replies);
         until(() => GameObject.Find("heroName") != null, "the start screen");
         Assert.Equal(new[] { "Audio.Android.unity3d.zip", "Weapons.Android.unity3dwi.zip", "Effects.Android.unity3d.zip", "School.Android.unity3dwi.zip", "Heroes.Android.unity3dwi.zip",
-            "HeroesWomen.Android.unity3dwi.zip", "Scarecrow.Android.unity3dwi.zip", "QuestGiverGrandfather.Android.unity3dwi.zip" }, s.fetched.Where(f => f.EndsWith(".zip")));
+            "HeroesWomen.Android.unity3dwi.zip", "Scarecrow.Android.unity3dwi.zip", "QuestGiverGrandfather.Android.unity3dwi.zip",
+            "QuestGiverMerchant.Android.unity3dwi.zip", "QuestGiverWarrior.Android.unity3dwi.zip", "QuestGiverDrunkard.Android.unity3dwi.zip", "QuestGiverWoman.Android.unity3dwi.zip",
+            "QuestGiverSkeleton.Android.unity3dwi.zip", "QuestGiverSpy.Android.unity3dwi.zip" }, s.fetched.Where(f => f.EndsWith(".zip")));
         Assert.Contains(s.received(), p => p.StartsWith("HELLO {\"data\":\"yep\""));
         shows("hero_name", "start");
 
