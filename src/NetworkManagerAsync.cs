@@ -983,7 +983,7 @@ public class NetworkManagerAsync : MonoBehaviour
 		catch (Exception excpt)
 		{
 			Debug.LogError(excpt);
-			stopReconnect = true;
+			stopReconnect = false;
 			dropConnection();
 			reconnect(false, ReconnectType.ERROR, s);
 		}
