@@ -4,6 +4,7 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 
 using UnityEngine;
 using JsonFx.Json;
@@ -60,6 +61,7 @@ public class NetworkManagerAsync : MonoBehaviour
 	void Awake()
 	{
 		packetId = packetIdStart;
+		mainThread = Thread.CurrentThread;
 		if (instance == null)
 		{
 			instance = this;
@@ -1737,6 +1739,11 @@ public class NetworkManagerAsync : MonoBehaviour
 
 	private void stopCoroutines()
 	{
+		// A socket callback's thread may not touch them: connect() stops them on the main thread.
+		if (Thread.CurrentThread != mainThread)
+		{
+			return;
+		}
 		StopCoroutine("waitAndSendQuestCheck");
 		if (IsInvoking("sendPing"))
 		{
@@ -1793,6 +1800,7 @@ public class NetworkManagerAsync : MonoBehaviour
 
 
 	private Socket socket;
+	private Thread mainThread;
 
 	private volatile bool socketInUse;
 	private byte[] socketReadBuffer = null;
