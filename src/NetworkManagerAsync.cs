@@ -733,6 +733,7 @@ public class NetworkManagerAsync : MonoBehaviour
 			{
 				s.Close();
 				Debug.Log("3 Connecting timeout: " + urls[urlId].ip + ":" + urls[urlId].port);
+				return;
 			}
 			else
 			{
@@ -747,6 +748,7 @@ public class NetworkManagerAsync : MonoBehaviour
 			screenInitString = "Connecting_error";
 			Debug.Log("4 Connecting exception: "+urls[urlId].ip+":"+urls[urlId].port);
 			reconnect(true, ReconnectType.CONNECT, s);
+			return;
 		}
 		Debug.Log("5 Connecting finish: " + urls[urlId].ip + ":" + urls[urlId].port);
 		screenInitString = "Connection_established";
@@ -940,7 +942,7 @@ public class NetworkManagerAsync : MonoBehaviour
 
 			lock (packetsQueue)
 			{
-				if (PacketType.PING.Equals(typeStr))
+				if (PacketType.PING.Equals(JsonReader.Deserialize<PacketType>(typeStr)))
 				{					
 					packetsQueuePing.Enqueue(new PacketContainer(typeStr, dataStr));					
 				}
@@ -1065,7 +1067,10 @@ public class NetworkManagerAsync : MonoBehaviour
 		Debug.Log("reconnectCounter = " + reconnectCounter);
 
 		Debug.Log("reconnect");
-		packetsQueue.Clear();
+		lock (packetsQueue)
+		{
+			packetsQueue.Clear();
+		}
 		connectShedule();
 	}
 
@@ -1745,9 +1750,9 @@ public class NetworkManagerAsync : MonoBehaviour
 			return;
 		}
 		StopCoroutine("waitAndSendQuestCheck");
-		if (IsInvoking("sendPing"))
+		if (IsInvoking("sendPingImmediate"))
 		{
-			CancelInvoke("sendPing");
+			CancelInvoke("sendPingImmediate");
 		}
 	}
 
@@ -1766,14 +1771,9 @@ public class NetworkManagerAsync : MonoBehaviour
 		{
 			packetsSendQueue.Clear();
 		}
-		if (packetsQueue != null)
+		lock (packetsQueue)
 		{
 			packetsQueue.Clear();
-			packetsQueue = null;
-		}
-		packetsQueue = new Queue();
-		if (packetsQueuePing != null)
-		{
 			packetsQueuePing.Clear();
 		}
 		process = false;
