@@ -4,6 +4,7 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 
 using UnityEngine;
 using JsonFx.Json;
@@ -60,6 +61,7 @@ public class NetworkManagerAsync : MonoBehaviour
 	void Awake()
 	{
 		packetId = packetIdStart;
+		mainThread = Thread.CurrentThread;
 		if (instance == null)
 		{
 			instance = this;
@@ -731,6 +733,7 @@ public class NetworkManagerAsync : MonoBehaviour
 			{
 				s.Close();
 				Debug.Log("3 Connecting timeout: " + urls[urlId].ip + ":" + urls[urlId].port);
+				return;
 			}
 			else
 			{
@@ -745,6 +748,7 @@ public class NetworkManagerAsync : MonoBehaviour
 			screenInitString = "Connecting_error";
 			Debug.Log("4 Connecting exception: "+urls[urlId].ip+":"+urls[urlId].port);
 			reconnect(true, ReconnectType.CONNECT, s);
+			return;
 		}
 		Debug.Log("5 Connecting finish: " + urls[urlId].ip + ":" + urls[urlId].port);
 		screenInitString = "Connection_established";
@@ -938,7 +942,7 @@ public class NetworkManagerAsync : MonoBehaviour
 
 			lock (packetsQueue)
 			{
-				if (PacketType.PING.Equals(typeStr))
+				if (PacketType.PING.Equals(JsonReader.Deserialize<PacketType>(typeStr)))
 				{					
 					packetsQueuePing.Enqueue(new PacketContainer(typeStr, dataStr));					
 				}
@@ -983,7 +987,7 @@ public class NetworkManagerAsync : MonoBehaviour
 		catch (Exception excpt)
 		{
 			Debug.LogError(excpt);
-			stopReconnect = true;
+			stopReconnect = false;
 			dropConnection();
 			reconnect(false, ReconnectType.ERROR, s);
 		}
@@ -1063,7 +1067,10 @@ public class NetworkManagerAsync : MonoBehaviour
 		Debug.Log("reconnectCounter = " + reconnectCounter);
 
 		Debug.Log("reconnect");
-		packetsQueue.Clear();
+		lock (packetsQueue)
+		{
+			packetsQueue.Clear();
+		}
 		connectShedule();
 	}
 
@@ -1737,10 +1744,15 @@ public class NetworkManagerAsync : MonoBehaviour
 
 	private void stopCoroutines()
 	{
-		StopCoroutine("waitAndSendQuestCheck");
-		if (IsInvoking("sendPing"))
+		// A socket callback's thread may not touch them: connect() stops them on the main thread.
+		if (Thread.CurrentThread != mainThread)
 		{
-			CancelInvoke("sendPing");
+			return;
+		}
+		StopCoroutine("waitAndSendQuestCheck");
+		if (IsInvoking("sendPingImmediate"))
+		{
+			CancelInvoke("sendPingImmediate");
 		}
 	}
 
@@ -1759,14 +1771,9 @@ public class NetworkManagerAsync : MonoBehaviour
 		{
 			packetsSendQueue.Clear();
 		}
-		if (packetsQueue != null)
+		lock (packetsQueue)
 		{
 			packetsQueue.Clear();
-			packetsQueue = null;
-		}
-		packetsQueue = new Queue();
-		if (packetsQueuePing != null)
-		{
 			packetsQueuePing.Clear();
 		}
 		process = false;
@@ -1793,6 +1800,7 @@ public class NetworkManagerAsync : MonoBehaviour
 
 
 	private Socket socket;
+	private Thread mainThread;
 
 	private volatile bool socketInUse;
 	private byte[] socketReadBuffer = null;
