@@ -185,6 +185,6 @@ public class ScreenBankSMS : ScreenParent
     /// </summary>
     public bool isAvailable()
     {
-        return HardwareWrapper.Instance.isTelephonyAvailable() && smsPrices != null && smsPrices.prices.Count > 0;
+        return HardwareWrapper.Instance.isTelephonyAvailable() && smsPrices != null && smsPrices.prices != null && smsPrices.prices.Count > 0;
     }
 }

@@ -339,9 +339,10 @@ public class ScreenClan : ScreenParent
 
     private void filter(GSize gSize)
     {
-        // The buy-totem button is visible only on the totem tab and only for the clan head. Its
-        // label is refreshed before it is shown.
-        if (this.activeTab != ScreenClan.Tab.TOTEM || this.clan.UserStatus != PacketClanUser.Status.HEAD)
+        // The buy-totem button is visible only on the totem tab, only for the clan head and only
+        // while a level is left to buy. Its label is refreshed before it is shown.
+        if (this.activeTab != ScreenClan.Tab.TOTEM || this.clan.UserStatus != PacketClanUser.Status.HEAD
+            || this.clan.TotemIndex + 1 >= this.clan.TotemsTable.Count)
         {
             NGUITools.SetActive(this.buyTotemButton.gameObject, false);
         }

@@ -184,8 +184,8 @@ public class ScreenManager : MonoBehaviour
             yield return e.Current;
         }
 
-        // A stub bot from the fallback path still carries the requested id's key, so the stub can
-        // be cached under that hero's key for cacheTimeSeconds.
+        // A stub bot from the fallback path carries no key, so it is never cached under the
+        // requested hero's key.
         if (!fromCache && !string.IsNullOrEmpty(cacheKey) && prefab != null) {
             AssetBundleCache.Instance.addIfAbsent(cacheKey, prefab, cacheTimeSeconds);
         }
@@ -242,7 +242,8 @@ public class ScreenManager : MonoBehaviour
             }
         }
 
-        if (result == null) {
+        if (result == null && id != 9) {
+            key = null;
             e = getStubBot((value) => {
                 result = value;
             });
@@ -258,8 +259,8 @@ public class ScreenManager : MonoBehaviour
     {
         GameObject result = null;
 
-        // The stub is hero id 9. If that entry also fails to load, getHeroPrefab calls getStubBot
-        // again, so the loop only ends once id 9 loads.
+        // The stub is hero id 9. getHeroPrefab does not fall back for id 9 itself, so a stub that
+        // fails to load gives null.
         IEnumerator e = getHeroPrefab(9, (go, k, vcache) => { result = go; });
         while (e.MoveNext()) {
             yield return e.Current;
@@ -320,9 +321,9 @@ public class ScreenManager : MonoBehaviour
             ab.Unload(false);
         }
 
-        // The default scene is loaded recursively. If scene 13 itself gives no prefab, this
-        // recursion never ends.
-        if (prefab == null) {
+        // The default scene is loaded recursively, once: if scene 13 itself gives no prefab, the
+        // result is null.
+        if (prefab == null && sceneId != defId) {
             e = loadScenePrefab(defId, (value) => {
                 prefab = value;
             });
@@ -389,14 +390,12 @@ public class ScreenManager : MonoBehaviour
     
     void Update()
     {
-        // While any message box is set, the back key goes only to it, and only when it is showing.
-        // A hidden box set here still swallows the key.
+        // While a message box is showing, the back key goes only to it; a box hidden with its
+        // screen leaves the key to the current screen.
         if (Input.GetKeyDown(KeyCode.Escape)) {
             if (currentScreen != null) {
-                if (messageBox != null) {
-                    if (messageBox.isShowed()) {
-                        messageBox.onEscapePressed();
-                    }
+                if (messageBox != null && messageBox.isShowed()) {
+                    messageBox.onEscapePressed();
                 } else if (!ScreenParent.isLocked()) {
                     currentScreen.onEscapePressed();
                 }

@@ -511,7 +511,7 @@ public class ScreenMsgBox : ScreenParent
 
     public bool isShowed()
     {
-        return showed;
+        return showed && uipanel != null;
     }
 
     // СУПЕР ОКНА
@@ -1159,7 +1159,9 @@ public class ScreenMsgBox : ScreenParent
     public static void showResourcesDownload(List<AssetTable.AssetRecord> list)
     {       
         // Stored statically until the box's button is pressed; actionButton then hands it to the
-        // download redirect and clears it. A second call before that replaces the stored list.
+        // download redirect and clears it. A second call before that replaces the stored list,
+        // which the box already queued hands on, so no second box is queued.
+        bool queued = Instance.list.Exists(box => box.id == RESOURCES_UPDATE);
         ScreenMsgBox.downloadList = list;
         int mlevel = CheckResourcesLocal.getListLevelMin(downloadList);
         int XlevelX = CheckResourcesLocal.getListLevelMax(downloadList);
@@ -1216,7 +1218,8 @@ public class ScreenMsgBox : ScreenParent
         // takes over.
         msgBox.block = true;
 
-        Instance.addMsgBox(msgBox);
+        if (!queued)
+            Instance.addMsgBox(msgBox);
 
     }
 
