@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 using static GameSession;
@@ -41,5 +42,30 @@ public class FightTests
         on(ScreenLocation.Instance);
         s.send("STATUSBAR {\"level\":1,\"health\":80,\"healthMax\":100,\"experience\":12,\"experienceMax\":100,\"experienceStart\":0,\"moneyReal\":0,\"moneyGame\":107,\"reputation\":\"0\",\"rank\":\"\",\"glory\":\"0\",\"ratio\":\"0\"}");
         shows("Town", "level 1  80/100  12/100");
+    }
+
+    // Without the stub bot's bundle the monster has no model, and without the default scene's bundle the fight no scene;
+    // each is looked for once and the fight goes on.
+    [Fact]
+    public void WithoutTheStubBotAndTheDefaultSceneTheMonsterAndTheFightComeWithoutThem()
+    {
+        using GameSession s = new GameSession(Replies).toLocation();
+        string[] gone = { AssetBundleManager.getFullAssetBundleName("Scarecrow", true), AssetBundleManager.getFullAssetBundleName("School", true) };
+        foreach (string f in gone) File.Move(f, f + ".gone");
+        AssetBundleCache.Instance.remove(new[] { AssetBundleCache.generateKey("Scarecrow", "Scarecrow", typeof(GameObject)) });
+        try
+        {
+            PlayerCommands.click("hunting");
+            on(ScreenHunterBot.Instance);
+            shows("Rat  level 1");
+            s.request("ATTACK_MONSTER", () => PlayerCommands.click("attack"));
+            until(() => GameObject.Find("heroLeft") != null, "the player's hero");
+            Assert.Null(GameObject.Find("bot"));
+            Assert.Null(GameObject.Find("School(Clone)"));
+        }
+        finally
+        {
+            foreach (string f in gone) File.Move(f + ".gone", f);
+        }
     }
 }

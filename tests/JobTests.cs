@@ -208,6 +208,26 @@ public class JobTests : IClassFixture<ScreenTests.AtLocation>
     }
 
     [Fact]
+    public void TheClanHeadBuysTheNextTotemAndAtTheLastLevelNoneIsOffered()
+    {
+        s.send("THING_TYPE {\"typeId\":31,\"name\":\"Owl\",\"level\":1,\"cost\":[0,0],\"usesType\":0,\"effects\":[]}",
+            "THING_TYPE {\"typeId\":32,\"name\":\"Eagle\",\"level\":1,\"cost\":[0,0],\"usesType\":0,\"effects\":[]}",
+            "TOTEM {\"types\":[31,32],\"ratio\":[0,100],\"totemCostGold\":[1,2],\"totemFeeGold\":[0,1]}",
+            "CLAN {\"id\":6,\"name\":\"Owls\",\"ratio\":10,\"status\":1,\"totem\":1,\"purse\":50000}");
+        until(() => ClanManager.Instance.Id == 6 && ClanManager.Instance.TotemsTable.Count == 2, "the clan and its totems");
+        click("clan");
+        on(ScreenClan.Instance);
+        click("totem");
+        click("totem_format");
+        shows("buy_totem_msg_format");
+        s.request("CLAN_TOTEM_BUY", () => click("yes"));
+        // The last level is the clan's now: no button offers one past it.
+        Assert.DoesNotContain("totem_format", labels());
+        click("leave_clan");
+        s.request("CLAN_LEAVE", () => click("yes"));
+    }
+
+    [Fact]
     public void TheTopListsThePlayersAndATabAsksForItsOwn()
     {
         // The top opens on the tab chosen last.
@@ -288,6 +308,20 @@ public class JobTests : IClassFixture<ScreenTests.AtLocation>
         shows("Second box", "Fine");
         Assert.StartsWith("MSGBOX_ACTION {\"msgBoxId\":41,\"buttonId\":9,", s.request("MSGBOX_ACTION", () => click("Fine")));
         until(() => !labels().Contains("Second box"), "the boxes closed");
+    }
+
+    [Fact]
+    public void TheBackKeyLeavesAScreenOpenedOverAMessageBoxWhichThenShowsAgain()
+    {
+        s.send("MSGBOX {\"id\":42,\"text\":\"Third box\",\"buttonsIds\":[7,8],\"buttonsLabels\":[\"Take\",\"Leave\"]}",
+            "BONUS_DAILY {\"day\":1,\"items\":[{\"dayNumber\":1,\"money\":100}]}");
+        // The bonus screen hides the box; the back key leaves the screen, not the box, which shows again.
+        on(ScreenBonus.Instance);
+        PlayerCommands.back();
+        on(ScreenLocation.Instance);
+        shows("Third box");
+        Assert.DoesNotContain(s.received(), p => p.StartsWith("MSGBOX_ACTION {\"msgBoxId\":42,"));
+        Assert.StartsWith("MSGBOX_ACTION {\"msgBoxId\":42,\"buttonId\":8,", s.request("MSGBOX_ACTION", () => click("Leave")));
     }
 
     [Fact]
