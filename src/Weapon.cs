@@ -219,6 +219,10 @@ public class Weapon : MonoBehaviour {
 	}
 
 	public static void armor (Transform trnsfrm, ArmorStyle armorStyle, BodyParts bodyParts, bool dress) {
+		// The part's pieces of every other style are hidden, so only the style given can show.
+		foreach(ArmorStyle other in Enum.GetValues(typeof(ArmorStyle))) {
+			if(other != armorStyle) setEnable(trnsfrm, other, bodyParts, false);
+		}
 		setEnable(trnsfrm, armorStyle, bodyParts, dress);
 	}
 	#endregion

@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 using static GameSession;
 
@@ -47,5 +48,35 @@ public class ShopTests
         Assert.StartsWith("THING_SELL {\"locationId\":1,\"thingId\":2,", s.received().Single(p => p.StartsWith("THING_SELL ")));
         // The mail's buy was never sent: the sword's is the only one.
         Assert.Single(s.received(), p => p.StartsWith("THING_BUY "));
+    }
+
+    // The chest pieces the hero model of the shop shows.
+    static string[] chest() => ScreenShop.Instance.object3d.GetComponent<Transformation>().Main.transform.Cast<Transform>()
+        .Where(t => t.gameObject.activeSelf && t.name.EndsWith("Chest")).Select(t => t.name).ToArray();
+
+    [Fact]
+    public void AnArmourPickedIsTriedOnTheModelInPlaceOfTheWornOneUntilPickedAgain()
+    {
+        using var s = new GameSession(Replies);
+        s.toLocation();
+        // The player wears a coat of the normal style (1); the shop's mail is of the epic style (4).
+        s.send("THING_TYPE {\"typeId\":12,\"name\":\"Mail\",\"style\":\"plain\",\"level\":1,\"durabilityMax\":30,\"cost\":[50,0],\"usesType\":16,\"geometry\":4}",
+            "THING_TYPE {\"typeId\":16,\"name\":\"Coat\",\"style\":\"plain\",\"level\":1,\"durabilityMax\":30,\"cost\":[50,0],\"usesType\":16,\"geometry\":1}",
+            "SHOP {\"shopId\":1,\"factorBuy\":1,\"factorSell\":0.5,\"factorPlatinaBuy\":1,\"factorPlatinaSell\":1,\"types\":[12]}",
+            "CHARACTER_INFO {\"level\":1,\"capacity\":20}",
+            "CHARACTER_STATE {\"armour\":[{\"typeId\":16,\"thingId\":3,\"durabilityCurrent\":30}],\"weared\":[3]}",
+            "LOCATION_ENTER {\"locationId\":1}");
+        shows("Shop");
+        click("shop");
+        on(ScreenShop.Instance);
+        until(() => ScreenShop.Instance.object3d != null && !ScreenParent.isLocked(), "the hero model");
+        click("button-Armour");
+        shows("Mail");
+        until(() => chest().SequenceEqual(new[] { "NormalChest" }), "the coat on the model");
+
+        click("outfitItemButton");
+        until(() => chest().SequenceEqual(new[] { "EpicChest" }), "the mail in place of the coat");
+        click("outfitItemButton");
+        until(() => chest().SequenceEqual(new[] { "NormalChest" }), "the coat back in place of the mail");
     }
 }

@@ -246,13 +246,16 @@ public static class Scenes
         return go;
     }
 
-    // The main model: an Animation whose default clip (idle) plays at once, and the hands that Armament finds.
+    // The main model: an Animation whose default clip (idle) plays at once, the hands that Armament finds, and a hidden
+    // armour piece for each style and body part, named as Weapon.armor looks them up (e.g. "EpicChest").
     static Object body()
     {
         GameObject go = prefab("Body");
         go.AddComponent<Animation>().clip = new AnimationClip { name = "idle" };
         obj(Armament.BASE_FOR_WEAPON_NAME, go);
         obj(Armament.BASE_FOR_SHIELD_NAME, go);
+        foreach (string style in new[] { "Normal", "Defence", "Dodge", "Epic", "Damage" })
+            foreach (string part in new[] { "Head", "Arms", "Chest", "Legs" }) obj(style + part, go, typeof(Renderer)).SetActive(false);
         return go;
     }
 
