@@ -459,7 +459,7 @@ public class FightHeroManager : MonoBehaviour {
 		// When the second hero is killed, the defeat clip length plus 0.5 s is added, and the
 		// queue and network stay blocked until timeStop passes.
 		if (secondAnimationIdle == AnimationNames.ACTION_DEFEAT) {
-			secondAniLength += secondAnimatedHero.getAnimationLength(0, "" + Transformation.Actions.defeat) + 0.5f;
+			secondAniLength += (secondAnimatedHero != null) ? secondAnimatedHero.getAnimationLength(0, "" + Transformation.Actions.defeat) + 0.5f : 0;
 			networkManager.setBlockProcessing(true);
 			needWaitUpdate = true;
 		}

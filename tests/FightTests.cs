@@ -42,4 +42,21 @@ public class FightTests
         s.send("STATUSBAR {\"level\":1,\"health\":80,\"healthMax\":100,\"experience\":12,\"experienceMax\":100,\"experienceStart\":0,\"moneyReal\":0,\"moneyGame\":107,\"reputation\":\"0\",\"rank\":\"\",\"glory\":\"0\",\"ratio\":\"0\"}");
         shows("Town", "level 1  80/100  12/100");
     }
+
+    [Fact]
+    public void ABlowThatKillsTheMonsterAfterItsModelWasHiddenStillTakesItsHealthToZero()
+    {
+        using GameSession s = new GameSession(Replies).toLocation();
+        PlayerCommands.click("hunting");
+        until(() => GameObject.Find("bot") != null, "the monster's model");
+        s.request("ATTACK_MONSTER", () => PlayerCommands.click("attack"));
+        until(() => GameObject.Find("heroRight") != null, "the monster");
+        turn();
+        // The server hides the monster, then sends the blow that kills it.
+        s.send("FIGHT_HERO_R {}");
+        until(() => GameObject.Find("heroRight") == null, "the monster hidden");
+        s.send("FIGHT_BLOW {\"directionLeft\":false,\"id\":2,\"historyId\":1,\"shield\":false,\"health\":100,\"healthMax\":100,\"aimAction\":0,\"aimShield\":false,"
+            + "\"aimHealth\":0,\"aimHealthMax\":50,\"stunning\":false}");
+        until(() => text("healthRight/label") == "0 / 50", "the monster's health after the killing blow");
+    }
 }
