@@ -202,17 +202,17 @@ public class FightEffectsThingPanel {
 	}
 
 	/// <summary>
-	/// Every diff field is dereferenced here, so this fails if any row was skipped at build time
-	/// because its bonus values were zero.
+	/// A row skipped at build time because its bonus values were zero has no diff field and is
+	/// passed over.
 	/// </summary>
 	public void hideDiffLabels() {
-		NGUITools.SetActive(hitmaxDiffLabel.root, false);
-		NGUITools.SetActive(lossesDiffLabel.root, false);
-		NGUITools.SetActive(attackDiffLabel.root, false);
-		NGUITools.SetActive(absorbentDiffLabel.root, false);
-		NGUITools.SetActive(protectionDiffLabel.root, false);
-		NGUITools.SetActive(critDiffLabel.root, false);
-		NGUITools.SetActive(blockDiffLabel.root, false);
+		if (hitmaxDiffLabel != null) NGUITools.SetActive(hitmaxDiffLabel.root, false);
+		if (lossesDiffLabel != null) NGUITools.SetActive(lossesDiffLabel.root, false);
+		if (attackDiffLabel != null) NGUITools.SetActive(attackDiffLabel.root, false);
+		if (absorbentDiffLabel != null) NGUITools.SetActive(absorbentDiffLabel.root, false);
+		if (protectionDiffLabel != null) NGUITools.SetActive(protectionDiffLabel.root, false);
+		if (critDiffLabel != null) NGUITools.SetActive(critDiffLabel.root, false);
+		if (blockDiffLabel != null) NGUITools.SetActive(blockDiffLabel.root, false);
 	}
 
 	public void updateDiffLabels(PacketThingType type) {
@@ -254,9 +254,12 @@ public class FightEffectsThingPanel {
 
 	/// <summary>
 	/// Zero hides the whole row. Negative values keep the plain "-5" form, unlike getValStr's "-
-	/// 5".
+	/// 5". A row skipped at build time (null) is passed over.
 	/// </summary>
 	private void showDiffLabel(EffectEL el, int value) {
+		if (el == null) {
+			return;
+		}
 		UILabel label = el.label;
 		if (value > 0) {
 			label.text = "+" + value;
@@ -272,24 +275,24 @@ public class FightEffectsThingPanel {
 	}
 
 	/// <summary>
-	/// Writes the character's totals into the labels set by createFightEffect, which are null for
-	/// rows without a shown difference.
+	/// Writes the character's totals into the labels set by createFightEffect; rows without a
+	/// shown difference have none (null) and are passed over.
 	/// </summary>
 	public void updateFightEffects() {
 		CharacterState cs = CharacterState.Instance;
 
-		blockLabel.text = "" + cs.block;
-		critLabel.text = "" + cs.critMin +".." + cs.critMax;
+		if (blockLabel != null) blockLabel.text = "" + cs.block;
+		if (critLabel != null) critLabel.text = "" + cs.critMin +".." + cs.critMax;
 
-		protectionLabel.text = "" + cs.protectionMin + ".." + cs.protectionMax;
+		if (protectionLabel != null) protectionLabel.text = "" + cs.protectionMin + ".." + cs.protectionMax;
 
-		absorbentLabel.text = "" + cs.absorbent; 
+		if (absorbentLabel != null) absorbentLabel.text = "" + cs.absorbent; 
 
-		attackLabel.text = "" + cs.attackMin + ".." + cs.attackMax;
+		if (attackLabel != null) attackLabel.text = "" + cs.attackMin + ".." + cs.attackMax;
 
-		lossesLabel.text = "" + cs.lossesMin + ".." + cs.lossesMax;
+		if (lossesLabel != null) lossesLabel.text = "" + cs.lossesMin + ".." + cs.lossesMax;
 
-		hitmaxLabel.text = "" + cs.hitmax; 
+		if (hitmaxLabel != null) hitmaxLabel.text = "" + cs.hitmax; 
 
 		if (styleLabel != null) {
 			updateStyle();
