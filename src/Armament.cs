@@ -50,9 +50,7 @@ public class Armament : MonoBehaviour {
 		tr.parent = shieldArm.transform;
 		tr.localPosition = Vector3.zero;
 		tr.localScale = new Vector3(shieldScale, shieldScale, shieldScale);
-		// An all-zero quaternion is not a unit rotation. The result depends on Unity normalising
-		// it.
-		tr.localRotation = new Quaternion(0,0,0,0);
+		tr.localRotation = Quaternion.identity;
 	}
 	
 	private void arm(GameObject weaponGameObject)
@@ -61,7 +59,7 @@ public class Armament : MonoBehaviour {
 		tr.parent = weaponArm.transform;
 		tr.localPosition = Vector3.zero;
 		tr.localScale = new Vector3(armScale, armScale, armScale);
-		tr.localRotation = new Quaternion(0,0,0,0);
+		tr.localRotation = Quaternion.identity;
 	}
 	
 	public void disarm()
@@ -77,10 +75,12 @@ public class Armament : MonoBehaviour {
 	private void dis(Transform trnsfrm)
 	{
 		if(trnsfrm.childCount > 0) {
-			// Destroy is deferred to the end of the frame, so childCount still includes these
-			// objects until then.
+			// Destroy is deferred to the end of the frame, so each child is taken off first and
+			// getArm no longer finds it.
 			for (int i = trnsfrm.childCount-1; i > -1; i--) {
-				Destroy(trnsfrm.GetChild(i).gameObject);
+				Transform child = trnsfrm.GetChild(i);
+				child.parent = null;
+				Destroy(child.gameObject);
 			}
 		}
 	}

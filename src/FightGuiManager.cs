@@ -205,6 +205,7 @@ public class FightGuiManager : MonoBehaviour
 			else
 			{
 				fightControl.progressBarRight.slider.enabled = false;
+				fightControl.progressBarRight.label.text = string.Empty;
 			}
 		}
 	}

@@ -465,8 +465,8 @@ public class FightHeroManager : MonoBehaviour {
 		}
 		
 			float aniLength = Mathf.Max(firstAniLength, secondAniLength);
-			// When the right hero's health drops below 1 here, the waiting label is cleared so it
-			// does not reappear after the opponent is gone.
+			// When the left hero, hit second, has no health left, the waiting label is cleared so it
+			// does not appear for him once the opponent is gone.
 			if (!isFirstLeft && dataSecond.data[1] < 1) {
 				opponentLabel = null;
 			}

@@ -202,6 +202,11 @@ public class FightStateManager : MonoBehaviour
 	}
 
 	public void setHits(bool left, int hits, int hitsMax){
+		if(left){
+			hitsLeft = hits;
+		}else{
+			hitsRight = hits;
+		}
 		fightGuiManager.setHits(left, hits, hitsMax);
 	}
 

@@ -304,7 +304,7 @@ public class Transformation : MonoBehaviour
 		// start.
 		do {
 			yield return null;
-		} while(ani.isPlaying);
+		} while(ani != null && ani.isPlaying);
 	}
 
 	public Animation playAnimation (int num, string aniName, Vector3? localPosition = null, QueueMode mode = QueueMode.CompleteOthers)
@@ -324,14 +324,16 @@ public class Transformation : MonoBehaviour
 
 		do {
 			yield return null;
-		} while(ani.isPlaying);
+		} while(ani != null && ani.isPlaying);
 	}
 
 	public Animation playAnimation1 (int num, string aniName, Vector3? localPosition = null)
 	{
 		float FADE_LENGTH = 0.3f;
 		Animation ani = getAnimation(num, localPosition);
-		ani.CrossFade(aniName, FADE_LENGTH);
+		if(ani != null) {
+			ani.CrossFade(aniName, FADE_LENGTH);
+		}
 
 		return ani;
 	}
@@ -394,8 +396,8 @@ public class Transformation : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns 0 when there is no main animation, or when tmp is absent or has no Animation of its
-	/// own.
+	/// Returns 0 when there is no main animation, when tmp is absent or has no Animation of its
+	/// own, or when the Animation has no clip of that name.
 	/// </summary>
 	public float getAnimationLength(int num, string aniName)
     {
@@ -406,7 +408,7 @@ public class Transformation : MonoBehaviour
 			ani = tmp.animation;
 		}
 
-		if(ani != null) {
+		if(ani != null && ani[aniName] != null) {
 			return ani[aniName].length;
 		}
 		return 0f;
