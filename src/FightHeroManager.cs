@@ -459,14 +459,14 @@ public class FightHeroManager : MonoBehaviour {
 		// When the second hero is killed, the defeat clip length plus 0.5 s is added, and the
 		// queue and network stay blocked until timeStop passes.
 		if (secondAnimationIdle == AnimationNames.ACTION_DEFEAT) {
-			secondAniLength += secondAnimatedHero.getAnimationLength(0, "" + Transformation.Actions.defeat) + 0.5f;
+			secondAniLength += (secondAnimatedHero != null) ? secondAnimatedHero.getAnimationLength(0, "" + Transformation.Actions.defeat) + 0.5f : 0;
 			networkManager.setBlockProcessing(true);
 			needWaitUpdate = true;
 		}
 		
 			float aniLength = Mathf.Max(firstAniLength, secondAniLength);
-			// When the right hero's health drops below 1 here, the waiting label is cleared so it
-			// does not reappear after the opponent is gone.
+			// When the left hero, hit second, has no health left, the waiting label is cleared so it
+			// does not appear for him once the opponent is gone.
 			if (!isFirstLeft && dataSecond.data[1] < 1) {
 				opponentLabel = null;
 			}

@@ -68,4 +68,21 @@ public class FightTests
             foreach (string f in gone) File.Move(f + ".gone", f);
         }
     }
+
+    [Fact]
+    public void ABlowThatKillsTheMonsterAfterItsModelWasHiddenStillTakesItsHealthToZero()
+    {
+        using GameSession s = new GameSession(Replies).toLocation();
+        PlayerCommands.click("hunting");
+        until(() => GameObject.Find("bot") != null, "the monster's model");
+        s.request("ATTACK_MONSTER", () => PlayerCommands.click("attack"));
+        until(() => GameObject.Find("heroRight") != null, "the monster");
+        turn();
+        // The server hides the monster, then sends the blow that kills it.
+        s.send("FIGHT_HERO_R {}");
+        until(() => GameObject.Find("heroRight") == null, "the monster hidden");
+        s.send("FIGHT_BLOW {\"directionLeft\":false,\"id\":2,\"historyId\":1,\"shield\":false,\"health\":100,\"healthMax\":100,\"aimAction\":0,\"aimShield\":false,"
+            + "\"aimHealth\":0,\"aimHealthMax\":50,\"stunning\":false}");
+        until(() => text("healthRight/label") == "0 / 50", "the monster's health after the killing blow");
+    }
 }
