@@ -162,7 +162,11 @@ public class Audio : MonoBehaviour
         if (Application.loadedLevelName.Equals(FIGHT))
         {
             clipName = "fight";
-            yield return StartCoroutine(createFightSound());
+            // The sound object is made once a fight; a resume or music switched on finds it there.
+            if (GameObject.Find("FightAudio") == null)
+            {
+                yield return StartCoroutine(createFightSound());
+            }
         }
         else if (!Application.loadedLevelName.Equals("InitResources")
           && !Application.loadedLevelName.Equals("Init")
@@ -187,7 +191,7 @@ public class Audio : MonoBehaviour
         {
             playMain(clipName);
         }
-        else
+        else if (!musicEnabled || clipName == null)
         {
             StopMain();
         }
