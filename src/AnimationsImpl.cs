@@ -153,8 +153,8 @@ public class AnimationsImpl : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Runs after Awake, so trm is already set. If audioSrc was assigned in the inspector, clips
-	/// stays null.
+	/// Runs after Awake, so trm is already set. A source assigned in the inspector takes its clips
+	/// from its parent, as the FightAudio sources do.
 	/// </summary>
 	protected virtual void Start()
 	{
@@ -165,6 +165,8 @@ public class AnimationsImpl : MonoBehaviour
 				this.audioSrc = audioO.GetComponent<AudioSource>();
 				this.clips = audioO.transform.parent.GetComponent<AudioClips>();
 			}
+		} else if(audioSrc.transform.parent != null) {
+			this.clips = audioSrc.transform.parent.GetComponent<AudioClips>();
 		}
 	}
 	

@@ -115,12 +115,13 @@ public class AssetAsync : YieldInstruction
             if (key != null)
             {
                 if (req != null) {
-                    if (req.isDone) {
+                    if (req.isDone && assetBundle != null) {
                         // The loaded asset only reaches this field here, so toCache and Asset give
                         // nothing until IsDone has been read as true. Unload(false) frees the
-                        // bundle but keeps the asset just taken from it.
+                        // bundle but keeps the asset just taken from it, once.
                         asset = req.asset;
                         assetBundle.Unload(false);
+                        assetBundle = null;
                     }
                     return req.isDone;
                 } else {

@@ -107,6 +107,9 @@ public class AssetBundleDownloader : MonoBehaviour {
                 Application.LoadLevel(NEXT_SCENE);
             } else {
                 Debug.Log("Init obb error: " + www.error);
+                // A package that does not load is deleted and fetched again.
+                File.Delete(mainObbPath);
+                StartCoroutine(loadAssetBundle());
             }
         }
     }

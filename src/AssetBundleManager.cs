@@ -289,6 +289,7 @@ public static class AssetBundleManager
             yield return null;
         GameObject go = (GameObject)GameObject.Instantiate(req.asset);
         go.name = nm;
+        ab.Unload(false);
         // The instance survives scene changes, which is why the GameObject.Find check above can
         // detect that it was already loaded.
         GameObject.DontDestroyOnLoad(go);
@@ -1039,7 +1040,7 @@ public static class AssetBundleManager
         if(mtArray == null)
             yield break;
         int rows = mtArray.GetLength(0);
-        string protocol = getFileProtocol() + getTexturesPath(prefix) + '/';
+        string path = getTexturesPath(prefix) + '/';
         Dictionary<string,Texture2D> textures = new Dictionary<string,Texture2D>(rows);
         foreach(Object o in assetBundle.LoadAll(typeof(Material)))
         {
@@ -1061,7 +1062,7 @@ public static class AssetBundleManager
                     // read and decoded only once.
                     if(!textures.TryGetValue(texName, out tex))
                     {
-                        string fileName = protocol + texName;
+                        string fileName = path + texName;
                         if(File.Exists(fileName))
                         {
                             byte[] bytes = File.ReadAllBytes(fileName);

@@ -73,6 +73,7 @@ public class CheckResourcesLocal : MonoBehaviour {
 
 	private IEnumerator check() {
 		yield return null;
+		result = null;
 		if (list != null && list.Count > 0) {
 			result = AssetBundleManager.getMissing (getListForLevel(list, level));
 		}

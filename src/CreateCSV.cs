@@ -47,14 +47,14 @@ public class CreateCSV : MonoBehaviour
 		foreach (var pair in full) {
 			var key = pair.Key;
 
-			sw.Write ("\""+key+"\"");
+			sw.Write ("\""+key.Replace ("\"", "\"\"")+"\"");
 			for (int i = 0; i < assets.Length; ++i) {
 				var value = pair.Value [i];
 				// Missing or empty translations fall back to the key itself.
 				if (string.IsNullOrEmpty (value))
 					value = key;
-				// Newlines are escaped so each key stays on one CSV row.
-				sw.Write (",\"" + value.Replace ("\n", "\\n") + "\"");
+				// Newlines are escaped so each key stays on one CSV row, and quotes are doubled.
+				sw.Write (",\"" + value.Replace ("\"", "\"\"").Replace ("\n", "\\n") + "\"");
 			}
 			sw.Write ("\n");
 		}

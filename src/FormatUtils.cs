@@ -218,8 +218,6 @@ public static class FormatUtils {
 	}
 
 	public static Color toColor(this int color) {
-		// Each channel is divided by 256 rather than 255, so 0xFF maps to about 0.996 and pure
-		// white never compares equal to Color.white.
-		return new Color((0xFF & (color >> 16))/256f, (0xFF & (color >> 8))/256f, (0xFF & color)/256f);
+		return new Color((0xFF & (color >> 16))/255f, (0xFF & (color >> 8))/255f, (0xFF & color)/255f);
 	}
 }

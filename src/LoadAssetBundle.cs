@@ -38,7 +38,7 @@ public class LoadAssetBundle : MonoBehaviour
     IEnumerator download0()
     {
         Hashtable headers = new Hashtable();
-        headers["Range"] = "0-1024";
+        headers["Range"] = "bytes=0-1024";
 
         WWW www = new WWW(remoteFileName, null, headers);
         yield return www;

@@ -152,11 +152,18 @@ public class ResourceLoading : EpicMightMonoBehaviour
 				currentSize += http.LocalFileSize;
 
 				// A size mismatch after a transfer without exception leads to one more download of
-				// the same record.
+				// the same record; a second failure ends the loading as a connection error.
 				if (http.LocalFileSize != http.RemoteFileSize)
 				{
 					Debug.LogError(string.Format("File {0} not downloaded correctly.", record.Name));
 					yield return StartCoroutine(downloadFile(record));
+					if ((http.Exception != null) || (http.LocalFileSize != http.RemoteFileSize))
+					{
+						yield return null;
+
+						onException(http.Exception ?? new WebException(string.Format("File {0} not downloaded correctly.", record.Name)));
+						yield break;
+					}
 				}
 			
 				showProgress(currentSize);

@@ -136,12 +136,13 @@ public abstract class SavedData
     public static string arrayToString(string[] strings)
     {
         var sb = new StringBuilder(777);
+        int i = 0;
 
         foreach (string str in strings)
         {
-            // Checks the built length, not the index, so leading empty strings add no separator:
-            // {"", "x"} becomes "x" and reads back as one item.
-            if (sb.Length > 0)
+            // Separator goes before every item but the first, so {"", "x"} becomes "\u0002x" and
+            // reads back as two items.
+            if (i++ > 0)
             {
                 sb.Append(ARRAY_SEP);
             }

@@ -45,22 +45,27 @@ public class Zipper2
     {
         FileStream fs = File.Create(fileName);
         ZipOutputStream zipStream = new ZipOutputStream(fs);
-        zipStream.SetLevel(7);
-        zipStream.Password = password;
-        zipStream.UseZip64 = UseZip64.Off;
+        try
+        {
+            zipStream.SetLevel(7);
+            zipStream.Password = password;
+            zipStream.UseZip64 = UseZip64.Off;
 
-        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(str);
-        ZipEntry entry = new ZipEntry(entryName);
-        // Size is set ahead so the header carries the real length.
-        entry.Size = bytes.Length;
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(str);
+            ZipEntry entry = new ZipEntry(entryName);
+            // Size is set ahead so the header carries the real length.
+            entry.Size = bytes.Length;
 
-        zipStream.PutNextEntry(entry);
-        zipStream.Write(bytes, 0, bytes.Length);
-        zipStream.CloseEntry();
-
-        // Closing the zip stream also closes the file stream under it.
-        zipStream.IsStreamOwner = true;
-        zipStream.Close();
+            zipStream.PutNextEntry(entry);
+            zipStream.Write(bytes, 0, bytes.Length);
+            zipStream.CloseEntry();
+        }
+        finally
+        {
+            // Closing the zip stream also closes the file stream under it.
+            zipStream.IsStreamOwner = true;
+            zipStream.Close();
+        }
     }
 
     /// <summary>

@@ -12,6 +12,8 @@ public sealed class ContentServer : IDisposable
     readonly string root;
     public readonly List<string> fetched = new List<string>();
     public readonly int port;
+    // A file whose GETs send only its first half, chunked, as a transfer that ends early without an error.
+    public string cut;
 
     public ContentServer(string root)
     {
@@ -36,11 +38,13 @@ public sealed class ContentServer : IDisposable
             else
             {
                 byte[] bytes = File.ReadAllBytes(file);
-                c.Response.ContentLength64 = bytes.Length;
+                bool half = c.Request.HttpMethod == "GET" && Path.GetFileName(file) == cut;
+                if (half) c.Response.SendChunked = true;
+                else c.Response.ContentLength64 = bytes.Length;
                 if (c.Request.HttpMethod == "GET")
                 {
                     lock (fetched) fetched.Add(Path.GetFileName(file));
-                    c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    c.Response.OutputStream.Write(bytes, 0, half ? bytes.Length / 2 : bytes.Length);
                 }
             }
             c.Response.Close();

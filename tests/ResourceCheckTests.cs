@@ -68,6 +68,7 @@ public class ResourceCheckTests : IDisposable
         {
             case "settings": return new TextAsset("[PlayerSettings]\nUIOrientation=LandscapeLeft\n");
             case "Prefabs/MissingAssetBundles": return obj("MissingAssetBundles", null, typeof(MissingAssetBundles));
+            case "Prefabs/UI/MessageWindow": return Scenes.resource(path, type);
             case "Prefabs/UI/ProgressWindow":
                 GameObject window = obj("ProgressWindow", null, typeof(ProgressWindow));
                 obj("Label", obj("Progress Bar", window, typeof(UISlider)), typeof(UILabel));
@@ -87,7 +88,8 @@ public class ResourceCheckTests : IDisposable
         return root;
     }
 
-    // The player from its first scene until the Start scene (or 30 seconds); returns the zips fetched on the way.
+    // The player from its first scene until the Start scene or the message window (or 30 seconds); returns the zips
+    // fetched on the way.
     List<string> start()
     {
         lock (server.fetched) server.fetched.Clear();
@@ -105,7 +107,7 @@ public class ResourceCheckTests : IDisposable
         });
         EnginePlayer.RegisterScene("Start", null);
         EnginePlayer.LoadFirstScene("CheckResources");
-        for (DateTime end = DateTime.Now.AddSeconds(30); Application.loadedLevelName != "Start" && DateTime.Now < end; Thread.Sleep(1))
+        for (DateTime end = DateTime.Now.AddSeconds(30); Application.loadedLevelName != "Start" && GameObject.Find("MessageWindow") == null && DateTime.Now < end; Thread.Sleep(1))
             EnginePlayer.Frame(0.02f);
         lock (server.fetched) return server.fetched.FindAll(f => f.EndsWith(".zip"));
     }
@@ -148,5 +150,18 @@ public class ResourceCheckTests : IDisposable
         Assert.Empty(start());
         Assert.Equal("Start", Application.loadedLevelName);
         Assert.Contains("Error: Download Asset Bundle list.", log.ToString());
+    }
+
+    [Fact]
+    public void ABundleCutShortTwiceIsNotRecordedAndTheConnectionErrorComesUp()
+    {
+        string audio = bundle("Audio", ".unity3d", "audio");
+        table(audio, bundle("Weapons", ".unity3dwi", "weapons"));
+        server.cut = "Weapons.Android.unity3dwi.zip";
+
+        Assert.Equal(new[] { "Audio.Android.unity3d.zip", "Weapons.Android.unity3dwi.zip", "Weapons.Android.unity3dwi.zip" }, start());
+        Assert.Equal("ResourceLoading", Application.loadedLevelName);
+        Assert.Equal("Connecting_error", GameObject.Find("MessageLabel").GetComponent<UILabel>().text);
+        Assert.Equal("Audio=" + crc(audio) + "\n", abInfo());
     }
 }

@@ -39,7 +39,7 @@ public class SavedDataTests
     public void ArraysRoundTripAndAMissingFileReadsAsNull()
     {
         Assert.Equal(new[] { 3, -1, 7 }, SavedData.stringToIntArray(SavedData.arrayToString(new[] { 3, -1, 7 })));
-        Assert.Equal(new[] { "a", "", "b" }, SavedData.stringToStringArray(SavedData.arrayToString(new[] { "a", "", "b" })));
+        Assert.Equal(new[] { "", "a", "", "b" }, SavedData.stringToStringArray(SavedData.arrayToString(new[] { "", "a", "", "b" })));
         Assert.Null(SavedData.readFromFile("missing.dat"));
     }
 
