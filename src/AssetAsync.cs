@@ -118,7 +118,7 @@ public class AssetAsync : YieldInstruction
                     if (req.isDone && assetBundle != null) {
                         // The loaded asset only reaches this field here, so toCache and Asset give
                         // nothing until IsDone has been read as true. Unload(false) frees the
-                        // bundle but keeps the asset just taken from it, once.
+                        // bundle, once, but keeps the asset just taken from it.
                         asset = req.asset;
                         assetBundle.Unload(false);
                         assetBundle = null;
