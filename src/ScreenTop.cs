@@ -121,10 +121,11 @@ public class ScreenTop : ScreenParent
 	}
 
 	/// <summary>
-	/// Resets paging and empties the grid. offset is not reset here; setTopUsers only lowers it.
+	/// Resets paging and offset and empties the grid, so the next batch sets offset again.
 	/// </summary>
 	private static void resetData() {
 		Instance.currentPage = 0;
+		Instance.offset = -1;
 		if (Instance.pageLabel != null) Instance.pageLabel.text = "1";
 		Instance.reset = true;
 		Instance.resetPanel = true;
@@ -200,9 +201,8 @@ public class ScreenTop : ScreenParent
 		toLeftPageButton.gameObject.transform.localPosition = new Vector3 (-us1.width/2, 0);
 		
 		toLeftPageButton.button.addClickEvent(() => {
-			// Absolute index of the first row of the previous page. Used as a child index, it
-			// assumes offset is 0.
-			int index = (currentPage - 1) * PAGE_SIZE;
+			// Child index of the first row of the previous page: its absolute index less offset.
+			int index = (currentPage - 1) * PAGE_SIZE - this.offset;
 
 			if (index >= 0) {
 				centerOnChild.childIndex = index;
@@ -257,9 +257,8 @@ public class ScreenTop : ScreenParent
 			Debug.Log ("centerOnChild.childIndex = " + centerOnChild.childIndex);
 			Debug.Log ("value = " + view.grid.GetChild (centerOnChild.childIndex).GetComponent<ValueInt> ().value);
 			
-			// ValueInt stores the 1-based rank. With PAGE_SIZE 9, rank 9 divides to page 1 rather
-			// than 0, so the last row of a page counts toward the next page.
-			page = view.grid.GetChild (centerOnChild.childIndex).GetComponent<ValueInt> ().value / PAGE_SIZE;
+			// ValueInt stores the 1-based rank, so rank 9 with PAGE_SIZE 9 is still on page 0.
+			page = (view.grid.GetChild (centerOnChild.childIndex).GetComponent<ValueInt> ().value - 1) / PAGE_SIZE;
 			Debug.Log ("page = " + page);
 		}
 		if (page > currentPage) {

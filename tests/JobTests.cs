@@ -231,6 +231,40 @@ public class JobTests : IClassFixture<ScreenTests.AtLocation>
     }
 
     [Fact]
+    public void TheClansOwnTopOpensOnThePageOfItsFirstRowAndTheArrowsMoveAPageEach()
+    {
+        s.request("TOP_REQUEST", () => { click("top"); click("All"); });
+        s.send("TOP {\"list\":[{\"userId\":7,\"name\":\"Ann\",\"race\":1,\"value\":90}],\"first\":0,\"size\":1}");
+        shows("1. Ann   90");
+        PlayerCommands.back();
+        s.send("CLAN_USER_LIST {\"list\":[{\"id\":1,\"name\":\"Hero\",\"level\":1,\"status\":3,\"place\":2,\"ratio\":10}]}",
+            "CLAN {\"id\":8,\"name\":\"Bears\",\"ratio\":10,\"status\":3}");
+        until(() => ClanManager.Instance.Id == 8, "the clan");
+        click("clan");
+        on(ScreenClan.Instance);
+        // The clan's own page of 9 rows: ranks 10 to 27 of 40.
+        Assert.StartsWith("CLAN_LIST_REQUEST {\"own\":true,", s.request("CLAN_LIST_REQUEST", () => click("rating_format")));
+        s.send("TOP {\"list\":[" + string.Join(",", Enumerable.Range(10, 18).Select(r => "{\"userId\":" + r + ",\"name\":\"C" + r + "\",\"race\":2,\"value\":" + (100 - r) + "}"))
+            + "],\"first\":9,\"size\":40}");
+        shows("10. C10   90");
+        string page() => GameObject.Find("paging").GetComponent<UILabel>().text;
+        Assert.Equal("2", page());
+
+        // The right arrow (the last made) asks for the page after the rows loaded; the left one centres page 2's first row.
+        Assert.StartsWith("CLAN_LIST_REQUEST {\"own\":false,\"first\":27,", s.request("CLAN_LIST_REQUEST", () => click("a1_bg/item")));
+        Assert.Equal("3", page());
+        GameObject.Find("a1_bg/item").SendMessage("OnClick");
+        Assert.Equal("2", page());
+        Transform grid = GameObject.Find("grid").transform;
+        Assert.Equal("10. C10   90", grid.GetChild(grid.GetComponent<UICenterOnChild>().childIndex).GetComponentInChildren<UILabel>().text);
+
+        PlayerCommands.back();
+        on(ScreenClan.Instance);
+        click("leave_clan");
+        s.request("CLAN_LEAVE", () => click("yes"));
+    }
+
+    [Fact]
     public void TheTavernListsTheUsersOfItsRoom()
     {
         Assert.StartsWith("CHAT_USERLIST_REQUEST {\"chatId\":5,", s.request("CHAT_USERLIST_REQUEST", () => click("tavern")));
