@@ -288,7 +288,7 @@ public class ScreenContactBaseChat : ScreenParent {
 			pos, new Vector4(1, 1, 1, 1));
 		profileButton.button.addClickEvent(delegate {
 			if (mailThread != null) {
-				ScreenUserCharacter.show(mailThread.id);
+				ScreenUserCharacter.show(userId);
 			}
 		});
 	}
@@ -368,8 +368,9 @@ public class ScreenContactBaseChat : ScreenParent {
 		// The cache entry is dropped so that a later open refetches the thread from the server.
 		clearButton.button.addClickEvent(delegate {
             view.clearAll();
-			NetworkManagerAsync.instance.sendMailThreadClear(mailThread.id);
-			mailThreadCache.Remove(mailThread.id);
+			count = 0;
+			NetworkManagerAsync.instance.sendMailThreadClear(userId);
+			mailThreadCache.Remove(userId);
 		});
 	}
 	
@@ -386,9 +387,9 @@ public class ScreenContactBaseChat : ScreenParent {
 		// The mail list entry, the server thread and the cache are all removed before going back
 		// to the previous screen.
 		removeContactButton.button.addClickEvent(delegate {
-			ScreenMail.Instance.removeMailItem(mailThread.id);
-			NetworkManagerAsync.instance.sendMailThreadRemove(mailThread.id);
-			mailThreadCache.Remove(mailThread.id);
+			ScreenMail.Instance.removeMailItem(userId);
+			NetworkManagerAsync.instance.sendMailThreadRemove(userId);
+			mailThreadCache.Remove(userId);
 			ScreenManager.Instance.showPreviousScreen();
 		});
 	}

@@ -95,6 +95,25 @@ public class ScreenTests : IClassFixture<ScreenTests.AtLocation>
         // One of two shown: "more" asks for the next page.
         Assert.Contains("\"fromIndex\":1,\"count\":20", s.request("CONTACTS_REQUEST", () => click("more")));
         Assert.StartsWith("MAIL_THREAD_OPEN {\"id\":7,", s.request("MAIL_THREAD_OPEN", () => click("mail7")));
+
+        // A full screen of 30 messages, cleared, then two new ones: both show.
+        s.send("MAIL_THREAD {\"id\":7,\"name\":\"Ann\",\"receiving\":true,\"mail\":[" + string.Join(",", Enumerable.Range(1, 30).Select(i => "{\"dateMillis\":$NOW,\"inState\":true,\"text\":\"m" + i + "\"}")) + "]}");
+        shows("[FFFFFF]m30[-] \n");
+        Assert.StartsWith("MAIL_THREAD_CLEAR {\"id\":7,", s.request("MAIL_THREAD_CLEAR", () => click("clearMsg")));
+        s.send("MAIL_THREAD_ADD {\"id\":7,\"mail\":{\"dateMillis\":$NOW,\"inState\":true,\"text\":\"new1\"}}",
+            "MAIL_THREAD_ADD {\"id\":7,\"mail\":{\"dateMillis\":$NOW,\"inState\":true,\"text\":\"new2\"}}");
+        shows("[FFFFFF]new1[-] \n", "[FFFFFF]new2[-] \n");
+
+        // Removing Ann goes back to the list; Max's thread is not there yet: clear and remove take him, not Ann.
+        Assert.StartsWith("MAIL_THREAD_REMOVE {\"id\":7,", s.request("MAIL_THREAD_REMOVE", () => click("removeContact")));
+        on(ScreenMail.Instance);
+        s.send("MAIL_LIST {\"fromIndex\":1,\"total\":2,\"isFriends\":false,\"items\":[{\"id\":8,\"name\":\"Max\",\"mNew\":0,\"mAll\":1,\"date\":$NOW}]}");
+        shows("Max");
+        s.request("MAIL_THREAD_OPEN", () => click("mail8"));
+        Assert.StartsWith("MAIL_THREAD_CLEAR {\"id\":8,", s.request("MAIL_THREAD_CLEAR", () => click("clearMsg")));
+        Assert.StartsWith("MAIL_THREAD_REMOVE {\"id\":8,", s.request("MAIL_THREAD_REMOVE", () => click("removeContact")));
+        on(ScreenMail.Instance);
+        Assert.DoesNotContain(labels(), l => l == "Ann" || l == "Max");
     }
 
     [Fact]
