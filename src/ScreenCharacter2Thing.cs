@@ -138,7 +138,7 @@ public class ScreenCharacter2Thing : ScreenParent {
     private void applyFilterTab() {
         if (tabFilter == TabFilter.ALL) {
             // ALL shares the source list instead of copying it. AVAILABLE and MYLEVEL return new
-            // lists, so deleteItem under those filters leaves viewDataSrc unchanged.
+            // lists, so deleteItem under those filters removes from viewDataSrc as well.
             viewData = viewDataSrc;
         } else if (tabFilter == TabFilter.AVAILABLE) {
             viewData = filterAvailable();
@@ -1057,8 +1057,9 @@ public class ScreenCharacter2Thing : ScreenParent {
     }
 
     /// <summary>
-    /// In a group, only the count goes down. Removing the last row leaves the screen, and refresh
-    /// is not called. With more than one row left, refresh rebuilds the rows from the current
+    /// In a group, only the count goes down. A row removed goes from viewDataSrc too. Removing the
+    /// last row leaves the screen, and refresh is not called. When the filter has no row left, the
+    /// screen is built again under ALL. Otherwise refresh rebuilds the rows from the current
     /// viewData without reapplying the filter.
     /// </summary>
     public void deleteItem(SCTAdaptor adaptor) {
@@ -1071,8 +1072,15 @@ public class ScreenCharacter2Thing : ScreenParent {
             int index = viewData.IndexOf(adaptor);
             // IndexOf returns -1 when the adaptor is not in viewData, and RemoveAt then throws.
             viewData.RemoveAt(index);
-            if (viewData.Count == 0) {
+            viewDataSrc.Remove(adaptor);
+            if (viewDataSrc.Count == 0) {
                 ScreenManager.Instance.showPreviousScreen();
+                return;
+            }
+            if (viewData.Count == 0) {
+                tabFilter = TabFilter.ALL;
+                applyFilterTab();
+                ScreenManager.Instance.refreshIfCurrent(this);
                 return;
             }
         }
